@@ -177,9 +177,9 @@ namespace VZOfficeSDK
         }
         /// <summary>
         /// Cuts a sheet into child sheets whose summed row heights stay under InputHeight. Every
-        /// child gets all columns copied and then loses the rows outside its range. Rows always go
-        /// into newWb's last sheet, starting with sheet 0, so a second call writes into the sheet
-        /// left by the first.
+        /// child gets all columns copied and then loses the rows outside its range. A sheet's rows
+        /// start in newWb's sheet 0 while it is empty, else in a new sheet, so each call writes
+        /// child sheets of its own.
         /// </summary>
         private void splitSheet(Worksheet sheet, Workbook newWb)
         {
@@ -189,7 +189,7 @@ namespace VZOfficeSDK
             int columnCount = cells.MaxDataColumn + 1;
             Worksheet childSheet = newWb.Worksheets[0];
             List<RowMapping> seList = new List<RowMapping>();
-            RowMapping se = new RowMapping() { childSheetIndex = 0 };
+            RowMapping se = new RowMapping() { childSheetIndex = childSheet.Cells.MaxDataRow < 0 ? 0 : newWb.Worksheets.Add() };
             int idx = 0;
             for (int i = 0; i < rowCount; i++)
             {

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -20,16 +21,23 @@ namespace Program.Tests.OfficeSDK
                     + $"<p:sldIdLst>{ids}</p:sldIdLst><p:sldSz cx=\"9144000\" cy=\"6858000\"/></p:presentation>"));
         }
 
-        // One sheet of rows "Row n | n*10" in the default row height.
-        public static string Xlsx(string folder, int rows)
+        // One sheet a count: rows "Sheet{s} row {n} | n*10" in the default row height.
+        public static string Xlsx(string folder, params int[] rows)
         {
-            string data = string.Concat(Enumerable.Range(1, rows).Select(i => $"<row r=\"{i}\"><c r=\"A{i}\" t=\"inlineStr\"><is><t>Row {i}</t></is></c><c r=\"B{i}\"><v>{i * 10}</v></c></row>"));
-            return Package(Path.Combine(folder, "sheet.xlsx"),
+            var parts = new List<(string, string)>
+            {
                 ("_rels/.rels", string.Format(Rels, "officeDocument", "xl/workbook.xml")),
-                ("xl/workbook.xml", "<workbook xmlns=\"http://schemas.openxmlformats.org/spreadsheetml/2006/main\" xmlns:r=\"http://schemas.openxmlformats.org/officeDocument/2006/relationships\">"
-                    + "<sheets><sheet name=\"Sheet1\" sheetId=\"1\" r:id=\"rId1\"/></sheets></workbook>"),
-                ("xl/_rels/workbook.xml.rels", string.Format(Rels, "worksheet", "worksheets/sheet1.xml")),
-                ("xl/worksheets/sheet1.xml", $"<worksheet xmlns=\"http://schemas.openxmlformats.org/spreadsheetml/2006/main\"><sheetData>{data}</sheetData></worksheet>"));
+                ("xl/workbook.xml", "<workbook xmlns=\"http://schemas.openxmlformats.org/spreadsheetml/2006/main\" xmlns:r=\"http://schemas.openxmlformats.org/officeDocument/2006/relationships\"><sheets>"
+                    + string.Concat(rows.Select((_, s) => $"<sheet name=\"Sheet{s}\" sheetId=\"{s + 1}\" r:id=\"rId{s}\"/>")) + "</sheets></workbook>"),
+                ("xl/_rels/workbook.xml.rels", "<Relationships xmlns=\"http://schemas.openxmlformats.org/package/2006/relationships\">"
+                    + string.Concat(rows.Select((_, s) => $"<Relationship Id=\"rId{s}\" Type=\"http://schemas.openxmlformats.org/officeDocument/2006/relationships/worksheet\" Target=\"worksheets/sheet{s}.xml\"/>")) + "</Relationships>"),
+            };
+            for (int s = 0; s < rows.Length; s++)
+            {
+                string data = string.Concat(Enumerable.Range(1, rows[s]).Select(i => $"<row r=\"{i}\"><c r=\"A{i}\" t=\"inlineStr\"><is><t>Sheet{s} row {i}</t></is></c><c r=\"B{i}\"><v>{i * 10}</v></c></row>"));
+                parts.Add(($"xl/worksheets/sheet{s}.xml", $"<worksheet xmlns=\"http://schemas.openxmlformats.org/spreadsheetml/2006/main\"><sheetData>{data}</sheetData></worksheet>"));
+            }
+            return Package(Path.Combine(folder, "book.xlsx"), parts.ToArray());
         }
 
         public static string Write(string folder, string name, string text)

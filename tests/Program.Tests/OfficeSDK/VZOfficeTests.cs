@@ -65,14 +65,15 @@ namespace Program.Tests.OfficeSDK
         }
 
         [Fact]
-        public void TallSheetIsSplitIntoPagesThatShowTheCells()
+        public void TallSheetIsSplitIntoPagesThatShowTheCellsAndShortOneStaysOnePage()
         {
-            // 80 rows of 12.75 points (17 pixels) are 1360 pixels, taller than the 1123 input height.
-            using (VZOffice office = Open(OfficeFiles.Xlsx(root, 80)))
+            // 80 rows of 12.75 points (17 pixels) are 1360 pixels, taller than the 1123 input height;
+            // 3 rows are not.
+            using (VZOffice office = Open(OfficeFiles.Xlsx(root, 80, 3)))
             {
-                Assert.Equal(2, office.PageCount);
-                Size first = SizeOf(office.GetPage(0)), second = SizeOf(office.GetPage(1));
-                Assert.True(first.Height > second.Height);
+                Assert.Equal(3, office.PageCount);
+                Size first = SizeOf(office.GetPage(0)), second = SizeOf(office.GetPage(1)), shortSheet = SizeOf(office.GetPage(2));
+                Assert.True(first.Height > second.Height && second.Height > shortSheet.Height);
                 // The first row's text stands at the top left, the page's right edge is blank.
                 Assert.True(Ink(office.GetPage(0), new Rectangle(0, 0, 60, 20)) > 20);
                 Assert.Equal(0, Ink(office.GetPage(0), new Rectangle(first.Width - 5, 0, 5, first.Height)));
