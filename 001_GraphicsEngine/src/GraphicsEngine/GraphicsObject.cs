@@ -8,9 +8,24 @@ namespace GraphicsEngine
 	/// An object the renderer draws. Its property setters report each new value through
 	/// PropertyChanged, which the designer's timeline watches.
 	/// </summary>
-	public class GraphicsObject
+	public class GraphicsObject : IDisposable
 	{
 		public event EventHandler<GraphicsPropertyEventArgs> PropertyChanged;
+
+		public string Name
+		{
+			get => m_Name;
+			set => SetProperty(ref m_Name, value);
+		}
+
+		public GraphicsTransform Transform { get; } = new GraphicsTransform();
+
+		public bool IsDisposed { get; private set; }
+
+		public void Dispose()
+		{
+			IsDisposed = true;
+		}
 
 		/// <summary>
 		/// Stores the value and raises PropertyChanged with the property's name, only when the value
@@ -25,6 +40,8 @@ namespace GraphicsEngine
 			field = value;
 			PropertyChanged?.Invoke(this, new GraphicsPropertyEventArgs(new GraphicsProperty(name, value)));
 		}
+
+		private string m_Name;
 	}
 
 	/// <summary>
