@@ -52,7 +52,7 @@ namespace System.Windows.Forms
         /// </summary>
         /// <param name="width"></param>
         /// <returns></returns>
-        public static int ScaleWidth(int width)
+        public static int ScaleWidth(this int width)
         {
             // checked throws OverflowException rather than wrapping on huge inputs; 100 at scale
             // 1.5 gives 150.
