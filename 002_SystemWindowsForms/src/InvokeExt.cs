@@ -6,7 +6,7 @@ namespace System.Windows.Forms
         /// Runs the action on the control's UI thread, directly when already there. A null or
         /// disposed control runs nothing.
         /// </summary>
-        public static void SafeInvoke(this Control control, Action action)
+        public static void SafeInvoke(Control control, Action action)
         {
             if (control == null || action == null || control.IsDisposed)
                 return;
