@@ -175,6 +175,9 @@ namespace System.Windows.Forms
             // one Render call. e is replaced so InnerDrawItem draws into that buffer.
             using (var buffer = BufferedGraphicsManager.Current.Allocate(e.Graphics, e.Bounds))
             {
+                // .NET's buffer is already offset to e.Bounds; Mono's starts at 0,0.
+                if (buffer.Graphics.Transform.IsIdentity)
+                    buffer.Graphics.TranslateTransform(-e.Bounds.X, -e.Bounds.Y);
                 e = new DrawItemEventArgs(buffer.Graphics, e.Font, e.Bounds, e.Index, e.State);
                 if (Items.Count == 0)
                 {

@@ -75,6 +75,9 @@ namespace System.Windows.Forms
             //绘制双厥缓存，这样不会出现闪烁的问题
             using (BufferedGraphics myBuffer = BufferedGraphicsManager.Current.Allocate(g, e.Bounds))
             {
+                // .NET's buffer is already offset to e.Bounds; Mono's starts at 0,0.
+                if (myBuffer.Graphics.Transform.IsIdentity)
+                    myBuffer.Graphics.TranslateTransform(-e.Bounds.X, -e.Bounds.Y);
                 myBuffer.Graphics.Clear(this.BackColor);
                 //选中item的绘制
                 if (selected)

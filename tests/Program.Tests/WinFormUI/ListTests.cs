@@ -53,13 +53,15 @@ namespace Program.Tests.WinFormUI
             icons.Images.Add(icon);
             var list = new UIListBox { Size = new Size(150, 100), ItemHeight = 20, BackColor = Color.Black, SelectedBackColor = Color.Blue, ImageList = icons };
             list.Items.Add("first");
+            list.Items.Add("second");
             using (Ui.Host(list))
             {
-                list.SelectedIndex = 0;
+                list.SelectedIndex = 1;
                 using (var bitmap = Ui.Snap(list))
                 {
-                    Assert.Equal(Color.Yellow.ToArgb(), bitmap.GetPixel(list.MarginLeft + 8, 8).ToArgb());
-                    Assert.Equal(Color.Blue.ToArgb(), bitmap.GetPixel(140, 10).ToArgb());
+                    Assert.Equal(Color.Yellow.ToArgb(), bitmap.GetPixel(list.MarginLeft + 8, 28).ToArgb());
+                    Assert.Equal(Color.Blue.ToArgb(), bitmap.GetPixel(140, 30).ToArgb());
+                    Assert.Equal(Color.Black.ToArgb(), bitmap.GetPixel(140, 10).ToArgb());
                 }
             }
         }
