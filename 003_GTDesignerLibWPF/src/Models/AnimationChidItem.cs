@@ -13,5 +13,12 @@ namespace GTDesigner.Lib.WPF.Models
         }
 
         public GraphicsAnimation Animation { get; }
+
+        /// <summary>
+        /// Where the tick bar draws this key frame, in pixels from the left of the timeline's
+        /// content: frame 10 × Time, after a 12 px left margin at 10 px per frame
+        /// (LibHelper.PointX2Value is the inverse).
+        /// </summary>
+        public double X => 12 + 10 * (10 * Animation.Time);
     }
 }
