@@ -55,10 +55,9 @@ namespace System.Windows.Forms
         public static void For(this Control.ControlCollection ControlCollection, int Start, int End,
             int Step, Action<Control> Action)
         {
-            // Step is never applied: the index always advances by one. End is exclusive, and an
-            // End past the collection size throws on the indexer; an End at or below Start runs
-            // nothing.
-            for (int index = Start; index < End; index++)
+            // The index advances by Step. End is exclusive, and an End past the collection size
+            // throws on the indexer; an End at or below Start runs nothing.
+            for (int index = Start; index < End; index += Step)
                 Action(ControlCollection[index]);
         }
 
@@ -85,8 +84,8 @@ namespace System.Windows.Forms
             int Step, Action<Control> Action)
         {
             // The predicate decides when to stop, so it must turn false before the index passes
-            // the last control, or the indexer throws. Step is not used here either.
-            for (int index = Start; End(index); index++)
+            // the last control, or the indexer throws.
+            for (int index = Start; End(index); index += Step)
                 Action(ControlCollection[index]);
         }
 
@@ -194,11 +193,9 @@ namespace System.Windows.Forms
 
             ForEach(ControlCollection, (ctrl) =>
             {
-                // DisplayRectangle is in the control's own client coordinates and usually starts
-                // at zero, not at the control's location, so position is tested against each
-                // control's size rather than where it sits in the parent. Only the top layer is
-                // checked.
-                if (ctrl.DisplayRectangle.Contains(position))
+                // Bounds is in the parent's coordinates, as the mouse position is. Only the top
+                // layer is checked.
+                if (ctrl.Bounds.Contains(position))
                     lstControls.Add(ctrl);
             });
 

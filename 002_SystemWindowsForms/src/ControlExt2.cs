@@ -13,8 +13,8 @@ namespace System.Windows.Forms
 		public static void SetRaduis(this Control ctrl,
 			int raduis, UICornerRadiusSides slides = UICornerRadiusSides.All)
 		{
-			ctrl.Region = new Region(
-				GDIExt.CreateRoundedRectanglePath(ctrl.ClientRectangle, raduis, slides));
+			using (var path = GDIExt.CreateRoundedRectanglePath(ctrl.ClientRectangle, raduis, slides))
+				ctrl.Region = new Region(path);
 		}
 
 		public static void SetHorCenter(this Control ctrl, Control parent)

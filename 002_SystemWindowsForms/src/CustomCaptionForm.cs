@@ -352,7 +352,7 @@ namespace System.Windows.Forms
                 // caption and button.
                 var p = new Point(m.LParam.ToInt32());
                 p = this.PointToClient(p);
-                if (p.Y < CaptionHeight)
+                if (p.Y < CaptionHeight.ScaleWidth())
                 {
                     // Over the close button the base result stays, so the click reaches OnClick
                     // instead of starting a drag.

@@ -44,7 +44,7 @@ namespace System.Windows.Forms
                 {
                     // The timer is added to this component's container, if it has one, so it is
                     // disposed along with it.
-                    tipTimer = new Timer(this.Container);
+                    tipTimer = this.Container == null ? new Timer() : new Timer(this.Container);
                     tipTimer.Disposed += TipTimer_Disposed;
                     tipTimer.Interval = displayTimeMS;
                     tipTimer.Tick += (sender, e) =>

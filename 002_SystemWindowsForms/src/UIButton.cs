@@ -260,7 +260,8 @@ namespace System.Windows.Forms
         /// <inheritdoc/>
         protected override void OnMouseLeave(EventArgs e)
         {
-            if (!EnabledExt.IsEnabled(this))
+            // A button disabled while hovered still leaves, so its hover colour is restored.
+            if (!EnabledExt.IsEnabled(this) && !isMouseHover)
             {
                 return;
             }
@@ -363,9 +364,16 @@ namespace System.Windows.Forms
         static int Span = 2;
         /// <summary>
         /// Static and keyed by control, so entries stay until SetTip is called with null for that
-        /// control.
+        /// control or the control is disposed.
         /// </summary>
         static Dictionary<Control, FocusPopup> popupStore = new Dictionary<Control, FocusPopup>();
+        /// <summary>
+        /// 控件销毁时移除其提示
+        /// </summary>
+        private static void Ctrl_Disposed(object sender, EventArgs e)
+        {
+            SetTip((Control)sender, (Control)null);
+        }
         /// <summary>
         /// 绑定指定的控件和额外的控件提示
         /// </summary>
@@ -401,6 +409,8 @@ namespace System.Windows.Forms
             }
             FocusPopup value = new FocusPopup(ctrl, content);
             popupStore.Add(ctrl, value);
+            ctrl.Disposed -= Ctrl_Disposed;
+            ctrl.Disposed += Ctrl_Disposed;
         }
         /// <summary>
         /// 绑定指定鼠标悬浮到控件上的字符串
@@ -426,9 +436,15 @@ namespace System.Windows.Forms
             {
                 // Assumes an existing entry was made by the string overload, whose panel has the
                 // label as its first child; content bound through the Control overload may not
-                // follow this layout.
-                popupStore[ctrl].Content.Controls[0].Text = text;
-                return;
+                // follow this layout, and content with no child is replaced by a new text tip.
+                FocusPopup val = popupStore[ctrl];
+                if (val.Content.Controls.Count > 0)
+                {
+                    val.Content.Controls[0].Text = text;
+                    return;
+                }
+                val.Dispose();
+                popupStore.Remove(ctrl);
             }
             Label label = new Label();
             label.AutoSize = true;
@@ -450,6 +466,8 @@ namespace System.Windows.Forms
             FocusPopup value = new FocusPopup(ctrl, uIBorderPanel);
             label.Tag = value;
             popupStore.Add(ctrl, value);
+            ctrl.Disposed -= Ctrl_Disposed;
+            ctrl.Disposed += Ctrl_Disposed;
         }
         /// <summary>
         /// 文本改变回调
@@ -457,12 +475,6 @@ namespace System.Windows.Forms
         private static void Lbl_TextChanged(object sender, EventArgs e)
         {
             if (!(sender is Label label))
-            {
-                return;
-            }
-            // A hidden label is not measured; its popup keeps the last size until the label is
-            // visible and the text changes again.
-            if (!label.Visible)
             {
                 return;
             }

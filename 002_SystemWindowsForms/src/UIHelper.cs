@@ -136,6 +136,7 @@ namespace System.Windows.Forms
                     if (m_lstFreezeControl.ContainsKey(control) && m_lstFreezeControl[control] == true)
                     {
                         m_lstFreezeControl.Remove(control);
+                        control.Disposed -= control_Disposed;
                         SendMessage(control.Handle, 0xb, 1, 0);
                         if (redraw)
                         {
@@ -212,8 +213,8 @@ namespace System.Windows.Forms
             var hotX = hotPoint.X; var hotY = hotPoint.Y;
             // The bitmap is sized so the image's hotPoint lands at the bitmap centre, the default
             // hotspot of a cursor made from an icon; a 32x32 image with hot (0,0) gives 64x64 with
-            // the image at (32,32).
-            using (Drawing.Bitmap bitmap = new Drawing.Bitmap(cursor.Width * 2 - hotX, cursor.Height * 2 - hotY))
+            // the image at (32,32), and with hot (8,4) the image at (24,28).
+            using (Drawing.Bitmap bitmap = new Drawing.Bitmap(cursor.Width * 2, cursor.Height * 2))
             {
                 using (Drawing.Graphics graphics = Drawing.Graphics.FromImage(bitmap))
                 {

@@ -11,15 +11,19 @@ namespace System.Windows.Forms
     {
         #region Properties
 
+        private Image normalImage;
+
+        private Image hoverImage;
+
         /// <summary>
         /// 当鼠标无击时显示的图片
         /// </summary>
-        public Image NormalImage { get; set; }
+        public Image NormalImage { get => normalImage; set { normalImage = value; UpdateBackgroundImage(); } }
 
         /// <summary>
         /// 当鼠标悬浮时显示的图片
         /// </summary>
-        public Image HoverImage { get; set; }
+        public Image HoverImage { get => hoverImage; set { hoverImage = value; UpdateBackgroundImage(); } }
 
         #endregion
 
@@ -27,7 +31,7 @@ namespace System.Windows.Forms
 
         /// <summary>
         /// NormalImage and HoverImage are still null during construction, so this first update only
-        /// clears BackgroundImage; the images show after the next mouse enter or leave.
+        /// clears BackgroundImage; setting either image updates it again.
         /// </summary>
         public UIImageButton()
         {

@@ -83,7 +83,8 @@ namespace System.Windows.Forms
                 if (selected)
                 {
                     //最原始的GDI绘制方式
-                    myBuffer.Graphics.FillRectangle(new SolidBrush(SelectedBackColor), e.Bounds);
+                    using (SolidBrush brush = new SolidBrush(SelectedBackColor))
+                        myBuffer.Graphics.FillRectangle(brush, e.Bounds);
                 }
                 //有图片列表时绘制图标和文本
                 if ((imageList != null) && (imageList.Images.Count > 0))

@@ -23,7 +23,7 @@ namespace System.Windows.Forms
 
         public static T CheckLowerLimit<T>(this T obj, T lowerLimit) where T : IComparable
         {
-            if (obj.CompareTo(lowerLimit) == -1)
+            if (obj.CompareTo(lowerLimit) < 0)
             {
                 return lowerLimit;
             }
@@ -35,7 +35,7 @@ namespace System.Windows.Forms
 
         public static T CheckUpperLimit<T>(this T obj, T upperLimit) where T : IComparable
         {
-            if (obj.CompareTo(upperLimit) == 1)
+            if (obj.CompareTo(upperLimit) > 0)
             {
                 return upperLimit;
             }
@@ -49,11 +49,11 @@ namespace System.Windows.Forms
         {
             // The limits may come in either order. CheckRange(15, 10, 0) gives 10, and equal
             // limits always return that limit.
-            if (lowerLimit.CompareTo(upperLimit) == -1)
+            if (lowerLimit.CompareTo(upperLimit) < 0)
             {
                 return CheckUpperLimit(CheckLowerLimit(obj, lowerLimit), upperLimit);
             }
-            else if (lowerLimit.CompareTo(upperLimit) == 1)
+            else if (lowerLimit.CompareTo(upperLimit) > 0)
             {
                 return CheckUpperLimit(CheckLowerLimit(obj, upperLimit), lowerLimit);
             }

@@ -60,13 +60,14 @@ namespace System.Windows.Forms
 				// A disabled control uses the disabled colour whatever the state.
 				DrawBackground(this.ClientRectangle, g, this.Height, this.IsEnabled() ? OnBackColor : DisableBackColor);
 				DrawCircle(g, OnCircleColor, on);
-				g.DrawString(OnText, this.Font, new SolidBrush(Color.White), new PointF(Span * 2, UIHelper.CalcTextInCenterPos(OffText, this.Font, this.ClientRectangle).Y + 1));
+				g.DrawString(OnText, this.Font, Brushes.White, new PointF(Span * 2, UIHelper.CalcTextInCenterPos(OffText, this.Font, this.ClientRectangle).Y + 1));
 			}
 			else
 			{
 				DrawBackground(this.ClientRectangle, g, this.Height, this.IsEnabled() ? OffBackColor : DisableBackColor);
 				DrawCircle(g, OffCircleColor, on);
-				g.DrawString(OffText, this.Font, new SolidBrush(Color.White), new PointF(Span * 2, UIHelper.CalcTextInCenterPos(OffText, this.Font, this.ClientRectangle).Y + 1));
+				// Off puts the knob at the left, so the text stands at the right.
+				g.DrawString(OffText, this.Font, Brushes.White, new PointF(this.Width - Span * 2 - g.MeasureString(OffText, this.Font).Width, UIHelper.CalcTextInCenterPos(OffText, this.Font, this.ClientRectangle).Y + 1));
 			}
 		}
 
@@ -97,7 +98,8 @@ namespace System.Windows.Forms
 			using (var brush = new SolidBrush(color))
 			{
 				g.SmoothingMode = SmoothingMode.AntiAlias;
-				g.FillPath(new SolidBrush(color), UIHelper.GetBorderGraphicsPath(rectangle.Width - Span, rectangle.Height - Span / 2, radius));
+				using (GraphicsPath path = UIHelper.GetBorderGraphicsPath(rectangle.Width - Span, rectangle.Height - Span / 2, radius))
+					g.FillPath(brush, path);
 			}
 		}
 		protected override void OnClick(EventArgs e)

@@ -113,7 +113,9 @@ namespace System.Windows.Forms
         /// <param name="e"></param>
         protected override void OnPaint(PaintEventArgs e)
         {
-            base.OnPaint(e);
+            // The null argument from WndProc is not raised as a Paint event.
+            if (e != null)
+                base.OnPaint(e);
             using (var graphics = Drawing.Graphics.FromHwnd(this.Handle))
             {
                 var rec = this.ClientRectangle;//剪裁区域

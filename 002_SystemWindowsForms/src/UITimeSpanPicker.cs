@@ -228,7 +228,9 @@ namespace System.Windows.Forms
             // Hour. Ordering relies on the TimeUint enum values.
             if (e.Shift && (e.KeyCode == Keys.OemMinus || e.KeyCode == Keys.OemSemicolon))
             {
-                // This branch changes the field without clearing tmpTimeText.
+                // The digits typed for the previous field are dropped, so the new field starts a
+                // fresh entry.
+                tmpTimeText = "";
                 if (unit >= TimeUint.Second)
                     unit = TimeUint.Hour;
                 else
@@ -323,6 +325,8 @@ namespace System.Windows.Forms
         private void TimeSpanPicker_ForeColorChanged(object sender, EventArgs e)
         {
             // Button glyphs are re-rendered so they follow the control's ForeColor.
+            this.up.Image?.Dispose();
+            this.down.Image?.Dispose();
             this.up.Image = FontImageHelper.CreateImage(61702, 14, this.ForeColor);
             this.down.Image = FontImageHelper.CreateImage(61703, 14, this.ForeColor);
         }
@@ -409,18 +413,19 @@ namespace System.Windows.Forms
             rectS.Width = widths[2] - 2;
             rectM.Offset(widths[0] - 2, 0);
             rectS.Offset(widths[0] + widths[1] - 4, 0);
-            switch (selectedTimeUint)
-            {
-                case TimeUint.Hour:
-                    g.FillRectangle(new SolidBrush(color), rectH);
-                    break;
-                case TimeUint.Minute:
-                    g.FillRectangle(new SolidBrush(color), rectM);
-                    break;
-                case TimeUint.Second:
-                    g.FillRectangle(new SolidBrush(color), rectS);
-                    break;
-            }
+            using (SolidBrush brush = new SolidBrush(color))
+                switch (selectedTimeUint)
+                {
+                    case TimeUint.Hour:
+                        g.FillRectangle(brush, rectH);
+                        break;
+                    case TimeUint.Minute:
+                        g.FillRectangle(brush, rectM);
+                        break;
+                    case TimeUint.Second:
+                        g.FillRectangle(brush, rectS);
+                        break;
+                }
         }
     }
 }

@@ -75,16 +75,17 @@ namespace System.Windows.Forms
         {
             this.running = true;
             this.tokenSource = new CancellationTokenSource();
+            CancellationToken token = tokenSource.Token;
             // LongRunning gives the sleeping loop its own thread.
             task = Task.Factory.StartNew(() =>
               {
-                  while (running)
+                  while (running && !token.IsCancellationRequested)
                   {
                       if (downlaods.Count > 0)
                       {
                           // All queued requests are handled each pass, then the loop sleeps, so a
                           // redraw can lag by about a second.
-                          while (downlaods.TryDequeue(out DownloadCoverEntity en))
+                          while (!token.IsCancellationRequested && downlaods.TryDequeue(out DownloadCoverEntity en))
                           {
                               // Every cache miss queues a request, so repeats are skipped once the
                               // wrapper is cached. A request with a null Cover is dropped and must
@@ -99,7 +100,7 @@ namespace System.Windows.Forms
                               }
                           }
                       }
-                      Thread.Sleep(1000);
+                      token.WaitHandle.WaitOne(1000);
                   }
               }, TaskCreationOptions.LongRunning);
         }
@@ -112,7 +113,7 @@ namespace System.Windows.Forms
                 try
                 {
                     // The loop only sees running=false after its current one-second sleep, so this
-                    // wait can time out.
+                    // wait can time out; the cancel then stops it before its next request.
                     if (!task.Wait(1000))
                     {
                         tokenSource?.Cancel();

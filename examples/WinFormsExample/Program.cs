@@ -96,7 +96,7 @@ namespace WinFormsExample
             };
             var toastButton = new UIButton { Text = "Toast", Location = new Point(546, 255), Size = new Size(100, 32), BackColor = RootTheme.Theme.DefaultBackColor };
             var toastLabel = new Label { Text = "Saved to the playlist", TextAlign = ContentAlignment.MiddleCenter, BackColor = Color.FromArgb(0, 120, 215), ForeColor = Color.White };
-            // ToastHelper's timer joins the helper's container, so it needs one.
+            // ToastHelper's timer joins the helper's container, which disposes it with the form.
             var toast = new ToastHelper(toastButton, toastLabel, components);
             toastButton.Click += (s, e) => toast.Show(new Size(180, 30), toastButton, 0, toastButton.Height + 4, 2000);
 

@@ -97,6 +97,7 @@ namespace Program.Tests.WinFormUI
             var state = new UIImageStateButton { OnImage = hover, OffImage = normal, Location = new Point(0, 40) };
             using (Ui.Host(image, state))
             {
+                Assert.Same(normal, image.BackgroundImage);
                 image.Enter();
                 Assert.Same(hover, image.BackgroundImage);
                 image.Leave();
@@ -119,8 +120,13 @@ namespace Program.Tests.WinFormUI
             var button = new UISwitchButton { Size = new Size(90, 30), OnBackColor = Color.Green, OffBackColor = Color.Blue, OnText = "", OffText = "" };
             using (Ui.Host(button))
             {
+                int RightWhite(Bitmap b) => Ui.Count(b.Clone(new Rectangle(45, 0, 45, 30), b.PixelFormat), Color.White);
+                int blankRight;
                 using (var off = Ui.Snap(button))
+                {
                     Assert.Equal(Color.White.ToArgb(), off.GetPixel(15, 15).ToArgb());
+                    blankRight = RightWhite(off);
+                }
                 button.PerformClick();
                 Assert.True(button.On);
                 using (var on = Ui.Snap(button))
@@ -128,6 +134,11 @@ namespace Program.Tests.WinFormUI
                     Assert.Equal(Color.White.ToArgb(), on.GetPixel(75, 15).ToArgb());
                     Assert.Equal(Color.Green.ToArgb(), on.GetPixel(15, 15).ToArgb());
                 }
+                // Off, the text stands at the right, away from the white knob.
+                button.OffText = "Off";
+                button.PerformClick();
+                using (var off = Ui.Snap(button))
+                    Assert.True(RightWhite(off) > blankRight + 5);
             }
         }
     }

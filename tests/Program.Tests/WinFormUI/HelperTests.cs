@@ -22,8 +22,12 @@ namespace Program.Tests.WinFormUI
             Assert.Equal(2, form.Controls.FindControlsByType(typeof(UIButton), true).Count);
             Assert.Single(form.Controls.FindControlsByType(typeof(UIButton), false));
             Assert.Equal(new Control[] { inner, panel }, form.Controls.ToList(true).Take(2));
-            var at = form.Controls.FindControlsByPosition(new Point(30, 30));
-            Assert.Equal(new Control[] { panel, form.Controls[2] }, at);
+            Assert.Equal(new Control[] { panel }, form.Controls.FindControlsByPosition(new Point(30, 30)));
+            Assert.Equal(new Control[] { form.Controls[2] }, form.Controls.FindControlsByPosition(new Point(210, 210)));
+            var stepped = new System.Collections.Generic.List<Control>();
+            form.Controls.For(0, 3, 2, stepped.Add);
+            form.Controls.For(0, i => i < 3, 2, stepped.Add);
+            Assert.Equal(new[] { panel, form.Controls[2], panel, form.Controls[2] }, stepped);
             Assert.Same(blank, form.Controls.RemoveAll(c => c is UIBlankButton).Single());
             Assert.False(blank.IsDisposed);
             form.Dispose();
@@ -48,6 +52,8 @@ namespace Program.Tests.WinFormUI
             Assert.Equal(0, (-5).CheckRange(10, 0));
             Assert.Equal(7, 7.CheckRange(10, 0));
             Assert.Equal(4, 9.CheckRange(4, 4));
+            Assert.Equal((byte)100, ((byte)200).CheckRange((byte)0, (byte)100));
+            Assert.Equal((byte)10, ((byte)3).CheckRange((byte)100, (byte)10));
             Assert.Equal(3, 2.5.RoundEx());
             Assert.Equal(-2, (-2.5).RoundEx());
             Assert.True(5.InRange(5, 6));

@@ -62,6 +62,13 @@ namespace Program.Tests.WinFormUI
                 Assert.Equal(new TimeSpan(1, 45, 3), picker.Value);
                 picker.Key(Keys.D9);
                 Assert.Equal(new TimeSpan(1, 9, 3), picker.Value);
+
+                // Shift with ';' moves to the next field, which starts a fresh entry.
+                picker.Pick(0);
+                picker.Key(Keys.D2);
+                picker.Key(Keys.Shift | Keys.OemSemicolon);
+                picker.Key(Keys.D5);
+                Assert.Equal(new TimeSpan(2, 5, 3), picker.Value);
             }
         }
 

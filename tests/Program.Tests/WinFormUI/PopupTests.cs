@@ -30,6 +30,12 @@ namespace Program.Tests.WinFormUI
                 Assert.Equal(new Size(120, 24), content.Size);
                 Assert.Equal(button.PointToScreen(new Point(0, button.Height)), content.PointToScreen(Point.Empty));
                 Assert.True(Ui.Pump(() => !content.Visible));
+
+                // With no container the timer stands alone.
+                var alone = new Label { Text = "Alone" };
+                new ToastHelper(button, alone, null).Show(new Size(120, 24), button, 0, button.Height, 300);
+                Assert.True(alone.Visible);
+                Assert.True(Ui.Pump(() => !alone.Visible));
             }
         }
 
@@ -50,6 +56,13 @@ namespace Program.Tests.WinFormUI
                 button.SetTip((Control)null);
                 button.Enter();
                 Assert.False(tip.Visible);
+
+                // A longer text set while the tip is hidden widens it.
+                button.SetTip("tip");
+                button.SetTip("a much longer tip");
+                var popups = (System.Collections.Generic.Dictionary<Control, FocusPopup>)typeof(TipExt)
+                    .GetField("popupStore", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+                Assert.True(popups[button].Width >= UIHelper.MeasureString("a much longer tip", button.Font).Width);
             }
         }
     }
