@@ -1798,13 +1798,13 @@ internal partial class Module1
 		memoryStream.Position = 0L;
 		FrameworkElement result;
 		// A base URI lets relative resource paths in the markup resolve against the file location.
-		// new Uri throws if baseUri is not absolute or cannot be parsed.
+		// A relative baseUri is taken from the current directory, as the XML load takes the file.
 		if (!string.IsNullOrEmpty(baseUri))
 		{
 			// The cast throws InvalidCastException if the root element is not a FrameworkElement.
 			result = (FrameworkElement)XamlReader.Load(memoryStream, new ParserContext
 			{
-				BaseUri = new Uri(baseUri)
+				BaseUri = new Uri(new Uri(Environment.CurrentDirectory + Path.DirectorySeparatorChar), baseUri)
 			});
 		}
 		else
@@ -1816,7 +1816,7 @@ internal partial class Module1
 
 	/// <summary>
 	/// Inline markup takes precedence over the file. xamlFile is still passed as the base URI, so
-	/// it has to be a valid absolute path or URI even when xamlXML is used.
+	/// it has to be a valid path or URI even when xamlXML is used.
 	/// </summary>
 	internal static FrameworkElement LoadXamlFromSource(string xamlFile, string xamlXML)
 	{
