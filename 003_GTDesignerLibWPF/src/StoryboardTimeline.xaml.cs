@@ -199,8 +199,9 @@ namespace GTDesigner.Lib.WPF
             if (name == "Name")
             {
                 PropertyAnimationItem propertyAnimationItem = PropertyAnimations.FirstOrDefault(f => f.Object == currentObject);
-                // FirstOrDefault can return null here if the object has no animation items.
-                propertyAnimationItem.ObjectName = e.Property.Value?.ToString();
+                // FirstOrDefault returns null here if the object has no animation items.
+                if (propertyAnimationItem != null)
+                    propertyAnimationItem.ObjectName = e.Property.Value?.ToString();
                 return;
             }
 
@@ -262,7 +263,8 @@ namespace GTDesigner.Lib.WPF
             }
 
             PropertyAnimations.Clear();
-            m_KeyFrameTransitions = keyFrameTransitions;
+            // A copy, so that Init clears this control's list and not the caller's.
+            m_KeyFrameTransitions = new List<KeyFrameTransition>(keyFrameTransitions);
             foreach (KeyFrameTransition keyFrameTransition in keyFrameTransitions)
             {
                 Bind(keyFrameTransition);
@@ -520,6 +522,7 @@ namespace GTDesigner.Lib.WPF
         {
             if (!m_IsSvRightMouseDown)
                 return;
+            m_IsSvRightMouseDown = false;
 
             // The seek happens on release, only if the press started on the tick bar and the
             // release is inside the area left by its right and bottom margins.

@@ -292,10 +292,8 @@ namespace GTDesigner.Lib.WPF
 			Point to = new Point(0, 25);
 			int iMax = (int)maxValue + count + 1;
 			// Near the end, the loop is capped at MaxValue - 1, which is also Value's upper bound.
-			// Adding 10 to firstShowTime shifts every tick drawn in this pass 10 px to the left.
 			if (iMax >= this.MaxValue)
 			{
-				firstShowTime += 10;
 				iMax = this.MaxValue - 1;
 			}
 
