@@ -194,11 +194,10 @@ namespace ShortcutUpdater
             string[] paths = new string[] { startMenuPath, startMenuPath2 };
             foreach (string startMenuPathTemp in paths)
             {
-                // This is a return rather than a continue, so a missing per-user folder also skips
-                // the all-users folder.
+                // A missing per-user folder still leaves the all-users folder to search.
                 if (!System.IO.Directory.Exists(startMenuPathTemp))
                 {
-                    return;
+                    continue;
                 }
                 IEnumerable<string> dirs = System.IO.Directory.EnumerateDirectories(startMenuPathTemp);
                 foreach (string dir in dirs)
@@ -354,8 +353,7 @@ namespace ShortcutUpdater
 
         /// <summary>
         /// For every subfolder holding a matching shortcut, the whole folder is deleted
-        /// recursively, including unrelated files in it. It has the same early return as the rename
-        /// path when the per-user folder is missing.
+        /// recursively, including unrelated files in it.
         /// </summary>
         static void DeleteStartMenu(string[] args)
         {
@@ -373,7 +371,7 @@ namespace ShortcutUpdater
             {
                 if (!System.IO.Directory.Exists(startMenuPathTemp))
                 {
-                    return;
+                    continue;
                 }
                 IEnumerable<string> dirs = System.IO.Directory.EnumerateDirectories(startMenuPathTemp);
                 foreach (string dir in dirs)
