@@ -193,7 +193,7 @@ namespace VZOfficeSDK
             int idx = 0;
             for (int i = 0; i < rowCount; i++)
             {
-                curHeight += cells.GetRowHeight(i);
+                curHeight += cells.GetRowHeightPixel(i);
                 // A row that crosses the limit starts the next sheet. With InputHeight 1123 and
                 // rows 20 high, rows 0 to 55 sum to 1120, row 56 brings it to 1140 and opens a new
                 // sheet at dstIndex 0.
@@ -309,7 +309,7 @@ namespace VZOfficeSDK
             int rowCount = sheet.Cells.MaxDataRow + 1;
             for (int i = 0; i < rowCount; i++)
             {
-                height += sheet.Cells.GetRowHeight(i);
+                height += sheet.Cells.GetRowHeightPixel(i);
             }
             return height;
         }

@@ -1,6 +1,8 @@
 // Stand-in for Aspose.Cells (see Workbook.cs): a sheet's cells, row heights, column widths and
-// merged areas. Only cells that hold text exist; sizes are in pixels at 96 dpi.
+// merged areas. Only cells that hold text exist. As in the real library, row heights are in points
+// and column widths in characters; the pixel getters give them in pixels at 96 dpi.
 
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,8 +11,8 @@ namespace Aspose.Cells
 {
     public class Cells
     {
-        private const double StandardHeight = 20;
-        private const double StandardWidth = 64;
+        private const double StandardHeight = 15;
+        private const double StandardWidth = 8.43;
 
         private Dictionary<(int Row, int Column), Cell> cells = new Dictionary<(int Row, int Column), Cell>();
         private Dictionary<int, double> rowHeights = new Dictionary<int, double>();
@@ -56,9 +58,20 @@ namespace Aspose.Cells
             rowHeights[row] = height;
         }
 
+        public int GetRowHeightPixel(int row)
+        {
+            return (int)Math.Round(GetRowHeight(row) * 96 / 72);
+        }
+
         public double GetColumnWidth(int column)
         {
             return columnWidths.TryGetValue(column, out double width) ? width : StandardWidth;
+        }
+
+        /// <summary>Excel's widths count characters of 7 pixels, plus 5 pixels of margin.</summary>
+        public int GetColumnWidthPixel(int column)
+        {
+            return (int)Math.Round(GetColumnWidth(column) * 7 + 5);
         }
 
         internal void SetColumnWidth(int column, double width)

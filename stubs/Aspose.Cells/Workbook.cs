@@ -1,8 +1,7 @@
 // Stand-in for Aspose.Cells, a paid library that no registry serves here, with the members that
 // 004_VZOfficeSDK calls. A workbook is read through the served ExcelDataReader package: .xls, .xlsx
 // and .xlsb, and any other content as comma-separated text. It keeps each cell's text, the row
-// heights, the column widths and the merged areas. Sizes are in pixels at 96 dpi, the unit the
-// callers measure text in and compare with their page sizes.
+// heights (points) and column widths (characters) as the file gives them, and the merged areas.
 
 using System;
 using System.Collections;
@@ -69,7 +68,7 @@ namespace Aspose.Cells
             int row = 0;
             while (reader.Read())
             {
-                cells.SetRowHeight(row, reader.RowHeight * 96 / 72);
+                cells.SetRowHeight(row, reader.RowHeight);
                 for (int column = 0; column < reader.FieldCount; column++)
                 {
                     string text = Convert.ToString(reader.GetValue(column), CultureInfo.CurrentCulture);
@@ -82,8 +81,7 @@ namespace Aspose.Cells
             }
             for (int column = 0; column < reader.FieldCount; column++)
             {
-                // Excel's widths count characters of 7 pixels, plus 5 pixels of margin.
-                cells.SetColumnWidth(column, reader.GetColumnWidth(column) * 7 + 5);
+                cells.SetColumnWidth(column, reader.GetColumnWidth(column));
             }
             foreach (CellRange range in reader.MergeCells ?? new CellRange[0])
             {

@@ -1,7 +1,7 @@
 // Stand-in for Aspose.Cells' rendering (see Workbook.cs). A sheet that holds data is one page, as
-// large as its columns and rows (or the desired size set, to which the drawing is scaled). A page
-// image is white with each cell's text drawn where the cell stands (a merged area's text across the
-// area), saved in the options' image format.
+// large as its columns and rows in pixels (or the desired size set, to which the drawing is
+// scaled). A page image is white with each cell's text drawn where the cell stands (a merged area's
+// text across the area), saved in the options' image format.
 
 using System;
 using System.Drawing;
@@ -86,7 +86,7 @@ namespace Aspose.Cells.Rendering
         private void DrawCells(Graphics g)
         {
             int rows = cells.MaxDataRow + 1, columns = cells.MaxDataColumn + 1;
-            float[] top = Offsets(rows, cells.GetRowHeight), left = Offsets(columns, cells.GetColumnWidth);
+            float[] top = Offsets(rows, cells.GetRowHeightPixel), left = Offsets(columns, cells.GetColumnWidthPixel);
             for (int row = 0; row < rows; row++)
             {
                 for (int column = 0; column < columns; column++)
@@ -115,19 +115,19 @@ namespace Aspose.Cells.Rendering
             }
         }
 
-        private static float[] Offsets(int count, Func<int, double> size)
+        private static float[] Offsets(int count, Func<int, int> size)
         {
             float[] offsets = new float[count + 1];
             for (int i = 0; i < count; i++)
             {
-                offsets[i + 1] = offsets[i] + (float)size(i);
+                offsets[i + 1] = offsets[i] + size(i);
             }
             return offsets;
         }
 
         private Size SheetSize()
         {
-            float[] top = Offsets(cells.MaxDataRow + 1, cells.GetRowHeight), left = Offsets(cells.MaxDataColumn + 1, cells.GetColumnWidth);
+            float[] top = Offsets(cells.MaxDataRow + 1, cells.GetRowHeightPixel), left = Offsets(cells.MaxDataColumn + 1, cells.GetColumnWidthPixel);
             return new Size((int)Math.Ceiling(left[left.Length - 1]), (int)Math.Ceiling(top[top.Length - 1]));
         }
 
