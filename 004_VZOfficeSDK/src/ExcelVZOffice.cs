@@ -319,7 +319,7 @@ namespace VZOfficeSDK
             int cellCount = sheet.Cells.MaxDataColumn + 1;
             for (int i = 0; i < cellCount; i++)
             {
-                width += sheet.Cells.GetColumnWidth(i);
+                width += sheet.Cells.GetColumnWidthPixel(i);
             }
             return width;
         }
