@@ -364,11 +364,12 @@ namespace VZOfficeSDK
         }
         private SizeF getTextSize(string text, System.Drawing.Font f)
         {
-            // Measuring through a screen Graphics means the result depends on that screen's DPI.
+            // A screen Graphics measures in that screen's pixels; the size is given in points, the
+            // unit of row heights, whatever the screen's DPI.
             using (Graphics g = Graphics.FromHwnd(IntPtr.Zero))
             {
                 SizeF sizef = g.MeasureString(text, f);
-                return sizef;
+                return new SizeF(sizef.Width * 72 / g.DpiX, sizef.Height * 72 / g.DpiY);
             }
         }
         private System.Drawing.Font getFont(Aspose.Cells.Font f)

@@ -81,7 +81,7 @@ namespace Program.Tests.OfficeSDK
         }
 
         [Fact]
-        public void ShortCsvStaysOnePage()
+        public void ShortCsvStaysOnePageOfRowsAsTallAsTheirText()
         {
             using (VZOffice office = Open(OfficeFiles.Write(root, "short.csv", "Name,Score\nAda,10\nBob,7\n")))
             {
@@ -90,6 +90,12 @@ namespace Program.Tests.OfficeSDK
                 // The last of the three rows shows its text.
                 Size size = SizeOf(page);
                 Assert.True(Ink(page, new Rectangle(0, size.Height * 2 / 3, size.Width / 2, size.Height / 3)) > 20);
+                // A row is its text's line (11 points, the workbook's font) and a 2-point margin, less
+                // than a third more than the line; pixels taken for points made it a third more.
+                using (Font font = new Font("Calibri", 11))
+                {
+                    Assert.True(size.Height < 3 * font.GetHeight(96) * 4 / 3 * office.Scale);
+                }
             }
         }
 
