@@ -194,12 +194,12 @@ namespace VZOfficeSDK
             for (int i = 0; i < rowCount; i++)
             {
                 curHeight += cells.GetRowHeightPixel(i);
-                // A row that crosses the limit starts the next sheet. With InputHeight 1123 and
-                // rows 20 high, rows 0 to 55 sum to 1120, row 56 brings it to 1140 and opens a new
-                // sheet at dstIndex 0.
+                // A row that crosses the limit starts the next sheet and counts toward it. With
+                // InputHeight 1123 and rows 20 high, rows 0 to 55 sum to 1120, row 56 brings it to
+                // 1140 and opens a new sheet at dstIndex 0, whose sum starts at 20.
                 if (curHeight >= InputHeight)
                 {
-                    curHeight = 0;
+                    curHeight = cells.GetRowHeightPixel(i);
                     int nWbIndex = newWb.Worksheets.Add();
                     se.childSheetIndex = nWbIndex;
                     idx = 0;
