@@ -352,6 +352,7 @@ namespace VZOfficeSDK
                                 maxHeight = nH;
                             }
                         }
+                        f2.Dispose();
                     }
                 }
                 double height = cells.GetRowHeight(i);
