@@ -94,8 +94,10 @@ namespace VZOfficeSDK
             if (p != null)
             {
                 ISlide s = p.Slides[index];
-                Image img = s.GetThumbnail(Scale, Scale);
-                img.Save(path, getOptFormat());
+                using (Image img = s.GetThumbnail(Scale, Scale))
+                {
+                    img.Save(path, getOptFormat());
+                }
 
                 return path;
             }
