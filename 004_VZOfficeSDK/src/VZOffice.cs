@@ -144,32 +144,37 @@ namespace VZOfficeSDK
 
             CacheKey ck = new CacheKey(index, Format);
 
-            if (cache.ContainsKey(ck))
+            // Pages are written one at a time: the document is not safe across threads, and a page
+            // that another thread is writing is taken from the cache once it is written.
+            lock (cache)
             {
-                string pathTemp = cache[ck];
-
-                if (File.Exists(pathTemp))
+                if (cache.ContainsKey(ck))
                 {
-                    return pathTemp;
+                    string pathTemp = cache[ck];
+
+                    if (File.Exists(pathTemp))
+                    {
+                        return pathTemp;
+                    }
                 }
+
+
+
+                if (!Directory.Exists(Folder))
+                {
+                    Directory.CreateDirectory(Folder);
+                }
+
+                string path = ToImage(index);
+
+                cache.TryAdd(ck, path);
+                if (cacheNearby)
+                {
+                    DoCacheNearBy(index);
+                }
+
+                return path;
             }
-
-
-
-            if (!Directory.Exists(Folder))
-            {
-                Directory.CreateDirectory(Folder);
-            }
-
-            string path = ToImage(index);
-
-            cache.TryAdd(ck, path);
-            if (cacheNearby)
-            {
-                DoCacheNearBy(index);
-            }
-
-            return path;
         }
         public virtual void Dispose()
         {

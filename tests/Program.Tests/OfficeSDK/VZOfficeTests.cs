@@ -159,6 +159,51 @@ namespace Program.Tests.OfficeSDK
             }
         }
 
+        // Six pages, each written as a small file after a pause; counts each page's writes, the
+        // writes running at once and the finished calls of GetPage(index).
+        private class SlowPages : VZOffice
+        {
+            public readonly int[] Writes = new int[6];
+            public int Running, MostRunning, Asked;
+
+            public SlowPages(string folder) : base("slow", folder, "s", VZSaveImageFormat.PNG) { }
+
+            protected override void init() => pageCount = 6;
+
+            protected override string ToImage(int index)
+            {
+                int running = Interlocked.Increment(ref Running);
+                lock (Writes) MostRunning = Math.Max(MostRunning, running);
+                Interlocked.Increment(ref Writes[index]);
+                Thread.Sleep(200);
+                File.WriteAllText(getPath(index), "page " + index);
+                Interlocked.Decrement(ref Running);
+                return getPath(index);
+            }
+
+            public override string GetPage(int index)
+            {
+                try { return base.GetPage(index); }
+                finally { Interlocked.Increment(ref Asked); }
+            }
+        }
+
+        [Fact]
+        public void NearbyPagesAreWrittenOneAtATimeAndEachOnce()
+        {
+            SlowPages office = new SlowPages(Pages);
+            // Page 2 sends pages 0, 1, 3 and 4 to the background; page 3 is asked for meanwhile.
+            office.GetPage(2, true);
+            office.GetPage(3);
+            for (int wait = 0; wait < 100 && office.Asked < 5; wait++)
+            {
+                Thread.Sleep(100);
+            }
+            Assert.Equal(5, office.Asked);
+            Assert.Equal(1, office.MostRunning);
+            Assert.Equal(new[] { 1, 1, 1, 1, 1, 0 }, office.Writes);
+        }
+
         [Fact]
         public void CacheKeysAreEqualByIndexSubIndexAndFormat()
         {
