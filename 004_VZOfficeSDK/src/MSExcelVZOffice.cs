@@ -16,12 +16,13 @@ namespace VZOfficeSDK
 
         /// <summary>
         /// Office opens workbooks only from a path, so the stream is first copied to a uniquely
-        /// named temp file. The exported PDF is read back into memory, and its file is deleted in
-        /// finally even when the copy or export throws.
+        /// named temp file. The exported PDF is read back into memory; its file and the temp file
+        /// are deleted in finally even when the copy or export throws.
         /// </summary>
         static Stream ConvertToPDF(Stream excelStream)
         {
             string pdfPath = "";
+            string tempPath = "";
             if (excelStream == null)
             {
                 throw new Exception("excelStream");
@@ -30,7 +31,7 @@ namespace VZOfficeSDK
             {
                 // A GUID without hyphens gives a 32-character name. CreateNew throws rather than
                 // overwrite an existing file.
-                string tempPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString().Replace("-", "") + ".tmp");
+                tempPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString().Replace("-", "") + ".tmp");
                 using (System.IO.FileStream fileStream = new FileStream(tempPath, FileMode.CreateNew, FileAccess.Write))
                 {
                     excelStream.CopyTo(fileStream);
@@ -55,6 +56,14 @@ namespace VZOfficeSDK
                     try
                     {
                         File.Delete(pdfPath);
+                    }
+                    catch { }
+                }
+                if (File.Exists(tempPath))
+                {
+                    try
+                    {
+                        File.Delete(tempPath);
                     }
                     catch { }
                 }

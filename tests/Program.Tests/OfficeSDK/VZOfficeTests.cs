@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Threading;
 using VZOfficeSDK;
 using Xunit;
@@ -103,6 +104,22 @@ namespace Program.Tests.OfficeSDK
         public void WordDocumentEndsInNullWithoutOfficeOrAsposeLicence()
         {
             Assert.Null(Open(OfficeFiles.Write(root, "letter.docx", "not read")));
+        }
+
+        [Fact]
+        public void WorkbookStreamLeavesNoTempCopyWhenExcelIsAbsent()
+        {
+            // Excel (COM) is absent: the conversion fails after the stream is copied to a temp file.
+            string mark = "workbook " + Guid.NewGuid();
+            using (MemoryStream stream = new MemoryStream(Encoding.UTF8.GetBytes(mark)))
+            {
+                Assert.ThrowsAny<Exception>(() => new MSExcelVZOffice(stream, Pages, "p", VZSaveImageFormat.PNG));
+            }
+            Assert.DoesNotContain(Directory.GetFiles(Path.GetTempPath(), "*.tmp"), f =>
+            {
+                try { return new FileInfo(f).Length == mark.Length && File.ReadAllText(f) == mark; }
+                catch (IOException) { return false; }
+            });
         }
 
         [Fact]
