@@ -108,7 +108,7 @@ namespace VZOfficeSDK
                 {
                     try
                     {
-                        workbook.Close(true, m, m);
+                        workbook.Close(false, m, m);
                     }
                     catch { }
                     workbook = null;
