@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 
 namespace VZOfficeSDK
@@ -15,7 +16,7 @@ namespace VZOfficeSDK
         /// <param name="prefix">生成图片的前缀</param>
         /// <param name="format">生成图片格式</param>
         public MSWordsTOPdfVZOffice(Stream stream, string folder, string prefix, VZSaveImageFormat format)
-            : base(stream, folder, prefix, format)
+            : base(ConvertToPDF(stream), folder, prefix, format)
         {
 
         }
@@ -31,6 +32,33 @@ namespace VZOfficeSDK
             : base(MSUtils.ConvertWordsToPDF(filePath), folder,prefix, format)
         {
 
+        }
+
+        /// <summary>
+        /// Word只能从文件打开，所以先把流写入临时文件，转换为PDF后删除临时文件
+        /// </summary>
+        static Stream ConvertToPDF(Stream wordStream)
+        {
+            string tempPath = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString().Replace("-", "") + ".tmp");
+            try
+            {
+                using (FileStream fileStream = new FileStream(tempPath, FileMode.CreateNew, FileAccess.Write))
+                {
+                    wordStream.CopyTo(fileStream);
+                }
+                return MSUtils.ConvertWordsToPDF(tempPath);
+            }
+            finally
+            {
+                if (File.Exists(tempPath))
+                {
+                    try
+                    {
+                        File.Delete(tempPath);
+                    }
+                    catch { }
+                }
+            }
         }
 
     }
