@@ -129,5 +129,10 @@ namespace VZOfficeSDK
             return fpath;
         }
 
+        public override void Dispose()
+        {
+            doc?.Dispose();
+            base.Dispose();
+        }
     }
 }

@@ -15,7 +15,7 @@ namespace Aspose.Pdf
         }
     }
 
-    public class Document
+    public class Document : IDisposable
     {
         public Document(string fileName)
         {
@@ -30,6 +30,10 @@ namespace Aspose.Pdf
         public PageCollection Pages
         {
             get { throw StandIn.NotHere(); }
+        }
+
+        public void Dispose()
+        {
         }
     }
 
