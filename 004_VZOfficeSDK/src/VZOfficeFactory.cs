@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
@@ -15,6 +16,8 @@ namespace VZOfficeSDK
                 ext = ext.ToLower();
             }
 
+            // Each converter's failure, given with the exception when none of them opens the file.
+            List<Exception> errors = new List<Exception>();
             switch (ext)
             {
                 case ".doc":
@@ -39,12 +42,13 @@ namespace VZOfficeSDK
 
                             return vzo;
                         }
-                        catch {
+                        catch (Exception e) {
+                            errors.Add(e.InnerException ?? e);
                             continue;
                         }
                     }
 
-                    return null;
+                    throw new AggregateException("No converter could open " + filePath, errors);
                 case ".ppt":
                 case ".pptx":
                 case ".pps":
@@ -62,12 +66,13 @@ namespace VZOfficeSDK
 
                             return vzo;
                         }
-                        catch
+                        catch (Exception e)
                         {
+                            errors.Add(e.InnerException ?? e);
                             continue;
                         }
                     }
-                    return null;
+                    throw new AggregateException("No converter could open " + filePath, errors);
                 case ".xls":
                 case ".xlsx":
                 case ".csv":

@@ -16,13 +16,23 @@ namespace OfficeExample
                 Console.Error.WriteLine("usage: OfficeExample <file> <folder>");
                 return 2;
             }
-            using (VZOffice office = VZOfficeFactory.GetVZOffice(args[0], args[1], "page", VZSaveImageFormat.PNG))
+            VZOffice office;
+            try
             {
-                if (office == null)
+                office = VZOfficeFactory.GetVZOffice(args[0], args[1], "page", VZSaveImageFormat.PNG);
+            }
+            catch (AggregateException e)
+            {
+                // Every converter of the file's kind failed: one line for each one's cause.
+                Console.Error.WriteLine("No converter could open " + args[0]);
+                foreach (Exception cause in e.InnerExceptions)
                 {
-                    Console.Error.WriteLine("No converter could open " + args[0]);
-                    return 1;
+                    Console.Error.WriteLine("  " + cause.GetType().Name + ": " + cause.Message);
                 }
+                return 1;
+            }
+            using (office)
+            {
                 Console.WriteLine("pages: " + office.PageCount);
                 for (int i = 0; i < office.PageCount; i++)
                 {

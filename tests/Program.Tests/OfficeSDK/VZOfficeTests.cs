@@ -101,9 +101,10 @@ namespace Program.Tests.OfficeSDK
         }
 
         [Fact]
-        public void WordDocumentEndsInNullWithoutOfficeOrAsposeLicence()
+        public void WordDocumentFailsWithEachConvertersCauseWithoutOfficeOrAsposeLicence()
         {
-            Assert.Null(Open(OfficeFiles.Write(root, "letter.docx", "not read")));
+            var e = Assert.Throws<AggregateException>(() => Open(OfficeFiles.Write(root, "letter.docx", "not read")));
+            Assert.Equal(3, e.InnerExceptions.Count);
         }
 
         [Fact]
