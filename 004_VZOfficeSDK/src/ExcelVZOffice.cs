@@ -193,13 +193,13 @@ namespace VZOfficeSDK
             int idx = 0;
             for (int i = 0; i < rowCount; i++)
             {
-                curHeight += cells.GetRowHeight(i);
-                // A row that crosses the limit starts the next sheet. With InputHeight 1123 and
-                // rows 20 high, rows 0 to 55 sum to 1120, row 56 brings it to 1140 and opens a new
-                // sheet at dstIndex 0.
+                curHeight += cells.GetRowHeightPixel(i);
+                // A row that crosses the limit starts the next sheet and counts toward it. With
+                // InputHeight 1123 and rows 20 high, rows 0 to 55 sum to 1120, row 56 brings it to
+                // 1140 and opens a new sheet at dstIndex 0, whose sum starts at 20.
                 if (curHeight >= InputHeight)
                 {
-                    curHeight = 0;
+                    curHeight = cells.GetRowHeightPixel(i);
                     int nWbIndex = newWb.Worksheets.Add();
                     se.childSheetIndex = nWbIndex;
                     idx = 0;
@@ -309,7 +309,7 @@ namespace VZOfficeSDK
             int rowCount = sheet.Cells.MaxDataRow + 1;
             for (int i = 0; i < rowCount; i++)
             {
-                height += sheet.Cells.GetRowHeight(i);
+                height += sheet.Cells.GetRowHeightPixel(i);
             }
             return height;
         }
@@ -319,7 +319,7 @@ namespace VZOfficeSDK
             int cellCount = sheet.Cells.MaxDataColumn + 1;
             for (int i = 0; i < cellCount; i++)
             {
-                width += sheet.Cells.GetColumnWidth(i);
+                width += sheet.Cells.GetColumnWidthPixel(i);
             }
             return width;
         }
@@ -352,6 +352,7 @@ namespace VZOfficeSDK
                                 maxHeight = nH;
                             }
                         }
+                        f2.Dispose();
                     }
                 }
                 double height = cells.GetRowHeight(i);
@@ -364,11 +365,12 @@ namespace VZOfficeSDK
         }
         private SizeF getTextSize(string text, System.Drawing.Font f)
         {
-            // Measuring through a screen Graphics means the result depends on that screen's DPI.
+            // A screen Graphics measures in that screen's pixels; the size is given in points, the
+            // unit of row heights, whatever the screen's DPI.
             using (Graphics g = Graphics.FromHwnd(IntPtr.Zero))
             {
                 SizeF sizef = g.MeasureString(text, f);
-                return sizef;
+                return new SizeF(sizef.Width * 72 / g.DpiX, sizef.Height * 72 / g.DpiY);
             }
         }
         private System.Drawing.Font getFont(Aspose.Cells.Font f)

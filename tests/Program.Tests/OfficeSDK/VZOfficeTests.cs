@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Threading;
 using VZOfficeSDK;
 using Xunit;
@@ -81,7 +82,7 @@ namespace Program.Tests.OfficeSDK
         }
 
         [Fact]
-        public void ShortCsvStaysOnePage()
+        public void ShortCsvStaysOnePageOfRowsAsTallAsTheirText()
         {
             using (VZOffice office = Open(OfficeFiles.Write(root, "short.csv", "Name,Score\nAda,10\nBob,7\n")))
             {
@@ -90,13 +91,36 @@ namespace Program.Tests.OfficeSDK
                 // The last of the three rows shows its text.
                 Size size = SizeOf(page);
                 Assert.True(Ink(page, new Rectangle(0, size.Height * 2 / 3, size.Width / 2, size.Height / 3)) > 20);
+                // A row is its text's line (11 points, the workbook's font) and a 2-point margin, less
+                // than a third more than the line; pixels taken for points made it a third more.
+                using (Font font = new Font("Calibri", 11))
+                {
+                    Assert.True(size.Height < 3 * font.GetHeight(96) * 4 / 3 * office.Scale);
+                }
             }
         }
 
         [Fact]
-        public void WordDocumentEndsInNullWithoutOfficeOrAsposeLicence()
+        public void WordDocumentFailsWithEachConvertersCauseWithoutOfficeOrAsposeLicence()
         {
-            Assert.Null(Open(OfficeFiles.Write(root, "letter.docx", "not read")));
+            var e = Assert.Throws<AggregateException>(() => Open(OfficeFiles.Write(root, "letter.docx", "not read")));
+            Assert.Equal(3, e.InnerExceptions.Count);
+        }
+
+        [Fact]
+        public void WorkbookStreamLeavesNoTempCopyWhenExcelIsAbsent()
+        {
+            // Excel (COM) is absent: the conversion fails after the stream is copied to a temp file.
+            string mark = "workbook " + Guid.NewGuid();
+            using (MemoryStream stream = new MemoryStream(Encoding.UTF8.GetBytes(mark)))
+            {
+                Assert.ThrowsAny<Exception>(() => new MSExcelVZOffice(stream, Pages, "p", VZSaveImageFormat.PNG));
+            }
+            Assert.DoesNotContain(Directory.GetFiles(Path.GetTempPath(), "*.tmp"), f =>
+            {
+                try { return new FileInfo(f).Length == mark.Length && File.ReadAllText(f) == mark; }
+                catch (IOException) { return false; }
+            });
         }
 
         [Fact]
@@ -151,6 +175,51 @@ namespace Program.Tests.OfficeSDK
                 }
                 Assert.All(near, p => Assert.True(File.Exists(p)));
             }
+        }
+
+        // Six pages, each written as a small file after a pause; counts each page's writes, the
+        // writes running at once and the finished calls of GetPage(index).
+        private class SlowPages : VZOffice
+        {
+            public readonly int[] Writes = new int[6];
+            public int Running, MostRunning, Asked;
+
+            public SlowPages(string folder) : base("slow", folder, "s", VZSaveImageFormat.PNG) { }
+
+            protected override void init() => pageCount = 6;
+
+            protected override string ToImage(int index)
+            {
+                int running = Interlocked.Increment(ref Running);
+                lock (Writes) MostRunning = Math.Max(MostRunning, running);
+                Interlocked.Increment(ref Writes[index]);
+                Thread.Sleep(200);
+                File.WriteAllText(getPath(index), "page " + index);
+                Interlocked.Decrement(ref Running);
+                return getPath(index);
+            }
+
+            public override string GetPage(int index)
+            {
+                try { return base.GetPage(index); }
+                finally { Interlocked.Increment(ref Asked); }
+            }
+        }
+
+        [Fact]
+        public void NearbyPagesAreWrittenOneAtATimeAndEachOnce()
+        {
+            SlowPages office = new SlowPages(Pages);
+            // Page 2 sends pages 0, 1, 3 and 4 to the background; page 3 is asked for meanwhile.
+            office.GetPage(2, true);
+            office.GetPage(3);
+            for (int wait = 0; wait < 100 && office.Asked < 5; wait++)
+            {
+                Thread.Sleep(100);
+            }
+            Assert.Equal(5, office.Asked);
+            Assert.Equal(1, office.MostRunning);
+            Assert.Equal(new[] { 1, 1, 1, 1, 1, 0 }, office.Writes);
         }
 
         [Fact]
