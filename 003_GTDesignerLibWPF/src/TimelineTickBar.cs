@@ -277,11 +277,11 @@ namespace GTDesigner.Lib.WPF
 			dc.DrawRectangle(Brushes.Transparent, null, new Rect(0, 0, renderSize.Width, 25));
 
 			///---【计算最大帧数】
-			double maxValue = Math.Max((firstShowTime - 12) / 10, this.Minimum);
+			double firstFrame = Math.Max((firstShowTime - 12) / 10, this.Minimum);
 			// Last visible frame is the first frame plus one frame per 10 px of width, capped at
 			// Maximum.
-			double minValue = Math.Min(maxValue + (int)(renderSize.Width / 10), this.Maximum);
-			int count = (int)((minValue - maxValue) / this.TickFrequency) + 1;
+			double lastFrame = Math.Min(firstFrame + (int)(renderSize.Width / 10), this.Maximum);
+			int count = (int)((lastFrame - firstFrame) / this.TickFrequency) + 1;
 
 			double height = renderSize.Height;
 			Pen tickPen = new Pen(this.Fill, 1);
@@ -290,14 +290,14 @@ namespace GTDesigner.Lib.WPF
 			int markX = -1;
 			Point from = new Point(0, 20);
 			Point to = new Point(0, 25);
-			int iMax = (int)maxValue + count + 1;
+			int iMax = (int)firstFrame + count + 1;
 			// Near the end, the loop is capped at MaxValue - 1, which is also Value's upper bound.
 			if (iMax >= this.MaxValue)
 			{
 				iMax = this.MaxValue - 1;
 			}
 
-			for (int i = (int)maxValue; i <= iMax; i++)
+			for (int i = (int)firstFrame; i <= iMax; i++)
 			{
 				x = 12 + 10 * i - firstShowTime;
 				verticalOffSet = 2;
