@@ -333,19 +333,19 @@ namespace GTDesigner.Lib.WPF
             List<GraphicsAnimation> props = null;
             for (int i = 0; i < animations.Count; i++)
             {
-                if (animations[i] is GraphicsAnimation temp)
+                if (animations[i] is GraphicsAnimation animation)
                 {
                     // Groups animations by their full property path. The same animation object is
                     // never added twice.
-                    if (dictAnimations.TryGetValue(temp.Property, out props))
+                    if (dictAnimations.TryGetValue(animation.Property, out props))
                     {
-                        if (!props.Contains(temp))
-                            props.Add(temp);
+                        if (!props.Contains(animation))
+                            props.Add(animation);
                     }
                     else
                     {
-                        props = new List<GraphicsAnimation>() { temp };
-                        dictAnimations.Add(temp.Property, props);
+                        props = new List<GraphicsAnimation>() { animation };
+                        dictAnimations.Add(animation.Property, props);
                     }
                 }
             }
@@ -365,13 +365,13 @@ namespace GTDesigner.Lib.WPF
                 PropertyAnimations.Add(pai);
             }
 
-            int tempInt = tempPais.Count;
+            int animatedPropertyCount = tempPais.Count;
             // With no existing animations, LibHelper.Init gets the items built here, which are
             // empty in that case.
             if (keyFrameTransition.Children.Count < 1)
                 LibHelper.Init(tempPais, keyFrameTransition);
 
-            if (tempInt == 0)
+            if (animatedPropertyCount == 0)
             {
                 foreach (PropertyAnimationItem animationItem in tempPais)
                 {
