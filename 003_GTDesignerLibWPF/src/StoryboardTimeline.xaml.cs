@@ -503,7 +503,7 @@ namespace GTDesigner.Lib.WPF
                 {
                     // Example: index 7 with 3 items per group gives (2*3+1) rows, which is
                     // 7*(height+1). The +1 steps past the group header, and each row adds 1 pixel.
-                    double selectItemOffset = ((int)(index / splitCount) * splitCount + 1) * (LibHelper.UIPropertyItemHeight + 1);
+                    double selectItemOffset = (index / splitCount * splitCount + 1) * (LibHelper.UIPropertyItemHeight + 1);
 
                     Thickness padding = svLeft.Padding;
                     if (selectItemOffset < svLeft.VerticalOffset)

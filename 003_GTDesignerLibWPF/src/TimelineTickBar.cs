@@ -141,8 +141,7 @@ namespace GTDesigner.Lib.WPF
 			this.m_ScrollViewer.ScrollChanged += M_ScrollViewer_ScrollChanged;
 
 			this.Maximum = this.MaxValue;
-			var width = this.Maximum;
-			this.ScrollableWidth = width * 10.0;
+			this.ScrollableWidth = this.Maximum * 10.0;
 		}
 
 		/// <summary>
@@ -157,7 +156,7 @@ namespace GTDesigner.Lib.WPF
 			this.Loaded += CustomTickBar_Loaded;
 
 			if (this.m_ScrollViewer != null)
-				this.m_ScrollViewer!.ScrollChanged -= M_ScrollViewer_ScrollChanged;
+				this.m_ScrollViewer.ScrollChanged -= M_ScrollViewer_ScrollChanged;
 
 			this.m_ScrollViewer = null;
 		}
