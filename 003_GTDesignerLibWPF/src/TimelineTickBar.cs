@@ -377,7 +377,7 @@ namespace GTDesigner.Lib.WPF
 			else
 			{
 				buff = Convert.ToString(Convert.ToInt32(this.Minimum + this.TickFrequency * i)) + "s";
-				text = new FormattedText(buff, m_CultureInfo, FlowDirection.LeftToRight, new Typeface("Verdana"), 11, this.Fill);
+				text = new FormattedText(buff, m_CultureInfo, FlowDirection.LeftToRight, m_Typeface, 11, this.Fill);
 			}
 			dc.DrawText(text, new Point(x - text.Width / 2.0, y));
 			// Major ticks run from y 15 to the bottom. Minor ticks span only y 20 to 25.
