@@ -189,9 +189,9 @@ namespace NortaRix.WPFTitle.Scrolling
                                 // The weight must be an integer OpenType weight, the same form
                                 // EnumTextProperty reports (e.g. 700 for bold); other text is
                                 // ignored.
-                                if (int.TryParse(value, out int No))
+                                if (int.TryParse(value, out int openTypeWeight))
                                 {
-                                    this.SetFontWeight(frameworkElement, No);
+                                    this.SetFontWeight(frameworkElement, openTypeWeight);
                                 }
                             }
                             break;
@@ -271,10 +271,10 @@ namespace NortaRix.WPFTitle.Scrolling
                 );
         }
 
-        private void SetFontWeight(FrameworkElement fe, int fontWeightIndex)
+        private void SetFontWeight(FrameworkElement fe, int openTypeWeight)
         {
             TextElement.SetFontWeight(fe,
-                FontWeight.FromOpenTypeWeight(fontWeightIndex)
+                FontWeight.FromOpenTypeWeight(openTypeWeight)
                 );
         }
 
