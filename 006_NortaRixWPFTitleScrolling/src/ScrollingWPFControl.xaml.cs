@@ -135,13 +135,13 @@ namespace NortaRix.WPFTitle.Scrolling
                     // Packs the colour as signed ARGB in an int, so A >= 0x80 gives a negative
                     // string; e.g. opaque red (FF,FF,00,00) formats as "-65536". SetFill reads
                     // this same form back.
-                    string Attr_Value = string.Format("{0}",
+                    string fill = string.Format("{0}",
                         (solidColorBrush.Color.A << 24) |
                         (solidColorBrush.Color.R << 16) |
                         (solidColorBrush.Color.G << 8) |
                         solidColorBrush.Color.B
                         );
-                    titleProperty.properties.Add("Fill", Attr_Value);
+                    titleProperty.properties.Add("Fill", fill);
                 }
             }
 
