@@ -134,9 +134,9 @@ namespace ShortcutUpdater
             // If another shortcut already has the target name, File.Move throws every time. All 10
             // attempts fail and the old name stays.
             string newPath = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(lnkPath), $"{newName}.lnk");
-            int flag = 10;
+            int attemptsLeft = 10;
             bool success = false;
-            while (flag > 0)
+            while (attemptsLeft > 0)
             {
                 if (lnkPath == newPath)
                 {
@@ -154,7 +154,7 @@ namespace ShortcutUpdater
                 {
                     System.Diagnostics.Trace.WriteLine($"rename faild,ex:{ex.ToString()}");
                 }
-                flag--;
+                attemptsLeft--;
                 System.Threading.Thread.Sleep(500);
             }
             // Only desktop renames pass refresh, so the shell is told to reload icons only after a
