@@ -268,7 +268,7 @@ namespace ShortcutUpdater
             {
                 return -99;
             }
-            string type = args[1];//工作目录
+            string workingDirectory = args[1];//工作目录
             string path = args[2];
             string iconStr = args[3];
             string lnkName = args[4];
@@ -281,7 +281,7 @@ namespace ShortcutUpdater
             {
                 // Replacing deletes by working folder, including the Start menu folders that hold
                 // matching shortcuts, not just desktop shortcuts.
-                string[] deleteArgs = { "delete", "1", type };
+                string[] deleteArgs = { "delete", "1", workingDirectory };
                 DeleteInk(deleteArgs);
             }
             try
@@ -291,7 +291,7 @@ namespace ShortcutUpdater
                 // Saving over an existing file with the same name overwrites it.
                 IWshShortcut link = (IWshShortcut)shell.CreateShortcut(System.IO.Path.Combine(desktopPath, lnkName + ".lnk"));
                 link.TargetPath = path;
-                link.WorkingDirectory = type;
+                link.WorkingDirectory = workingDirectory;
                 // 1 is the normal window style for WshShortcut.WindowStyle.
                 link.WindowStyle = 1;
                 link.Description = "";
