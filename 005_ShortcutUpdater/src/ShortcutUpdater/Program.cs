@@ -190,8 +190,8 @@ namespace ShortcutUpdater
             string iconStr = args[4];
             HashSet<string> folds = new HashSet<string>();
             string startMenuPath = System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.StartMenu), "Programs");
-            string startMenuPath2 = System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonStartMenu), "Programs");
-            string[] paths = new string[] { startMenuPath, startMenuPath2 };
+            string commonStartMenuPath = System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonStartMenu), "Programs");
+            string[] paths = new string[] { startMenuPath, commonStartMenuPath };
             foreach (string startMenuPathTemp in paths)
             {
                 // A missing per-user folder still leaves the all-users folder to search.
@@ -365,8 +365,8 @@ namespace ShortcutUpdater
             string path = args[2];
             HashSet<string> folds = new HashSet<string>();
             string startMenuPath = System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.StartMenu), "Programs");
-            string startMenuPath2 = System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonStartMenu), "Programs");
-            string[] paths = new string[] { startMenuPath, startMenuPath2 };
+            string commonStartMenuPath = System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonStartMenu), "Programs");
+            string[] paths = new string[] { startMenuPath, commonStartMenuPath };
             foreach (string startMenuPathTemp in paths)
             {
                 if (!System.IO.Directory.Exists(startMenuPathTemp))
