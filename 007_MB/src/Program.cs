@@ -42,7 +42,7 @@ namespace MB
 			if (!File.Exists(dllPath))
 			{
 				MessageBox.Show(string.Format("找不到文件{0}\r\n当前目录：{1}", dllPath, System.AppDomain.CurrentDomain.BaseDirectory), "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-				return (int)WindowStartup.StartupErrorTypeExt.ConvDialogResult(WindowStartup.StartupErrorType.DllNotFoundError, launchArgs);
+				return WindowStartup.StartupErrorTypeExt.ConvDialogResult(WindowStartup.StartupErrorType.DllNotFoundError, launchArgs);
 			}
 			// The handler has to be registered before Startup runs, because Startup is the first
 			// code that touches TaltaNex types.
@@ -69,7 +69,7 @@ namespace MB
 			if (err != WindowStartup.StartupErrorType.OK || launchArgs == null)
 			{
 				launchArgs.SendExceptionToRecv(new Exception("ParseArguments fail"));
-				return (int)WindowStartup.StartupErrorTypeExt.ConvDialogResult(err, launchArgs);
+				return WindowStartup.StartupErrorTypeExt.ConvDialogResult(err, launchArgs);
 			}
 			// opendHandle is the owner window for the dialogs, and recvHandle receives WM_COPYDATA
 			// results.
@@ -104,7 +104,7 @@ namespace MB
 			{
 				ret = WindowStartup.StartupErrorType.OK;
 			}
-			return (int)WindowStartup.StartupErrorTypeExt.ConvDialogResult(ret, launchArgs);
+			return WindowStartup.StartupErrorTypeExt.ConvDialogResult(ret, launchArgs);
 		}
 		#region Resolve Dll
 		/// <summary>
