@@ -354,8 +354,7 @@ namespace MB
 				BroswerEventType btype = (BroswerEventType)ret.type;
 				if (btype == BroswerEventType.LoadUri)
 				{
-					string url2 = ret.content;
-					frm.LoadUri(url2);
+					frm.LoadUri(ret.content);
 				}
 			};
 			// The rounded-corner clip has radius 28 and is computed from the client size at this
@@ -483,8 +482,7 @@ namespace MB
 				BroswerEventType btype = (BroswerEventType)ret.type;
 				if (btype == BroswerEventType.LoadUri)
 				{
-					string url2 = ret.content;
-					frm.LoadUri(url2);
+					frm.LoadUri(ret.content);
 				}
 			};
 			GraphicsPath pth = DrawToBitmapUtil.CreateRoundedRectanglePath(frm.ClientRectangle, 28, true, true, true, true);
@@ -617,8 +615,7 @@ namespace MB
 				BroswerEventType btype = (BroswerEventType)ret.type;
 				if (btype == BroswerEventType.LoadUri)
 				{
-					string url2 = ret.content;
-					frm.LoadUri(url2);
+					frm.LoadUri(ret.content);
 				}
 				else if (btype == BroswerEventType.SendPushStreamChartData)
 				{
