@@ -121,12 +121,12 @@ namespace MB
 			if (args.Name.StartsWith("TaltaNex"))
 			{
 				string name = args.Name.Split(new[] { ',' }, 2)[0] + ".dll";
-				string resourceName = Path.Combine(AppDomain.CurrentDomain.SetupInformation.ApplicationBase, @"..\", name);
-				if (!File.Exists(resourceName))
+				string dllPath = Path.Combine(AppDomain.CurrentDomain.SetupInformation.ApplicationBase, @"..\", name);
+				if (!File.Exists(dllPath))
 				{
 					return null;
 				}
-				return Assembly.LoadFile(resourceName);
+				return Assembly.LoadFile(dllPath);
 			}
 			return null;
 		}
@@ -277,7 +277,7 @@ namespace MB
 					content = string.Empty
 				});
 			};
-			var form = CreateMBParam.Create(ptr, "绑定设备", new Size(1178, 782), url, proxy, uriLoadEndCallback: (mbForm, e) =>
+			var param = CreateMBParam.Create(ptr, "绑定设备", new Size(1178, 782), url, proxy, uriLoadEndCallback: (mbForm, e) =>
 			{
 				if (launchArgs.userId != "-1")
 				{
@@ -299,8 +299,8 @@ namespace MB
 					mbForm.RunJs($"window.SetUserid('')");
 				}
 			});
-			form.FllowTitle = true;
-			frm = CreateMBForm(form) as Miniblink.MiniblinkForm;
+			param.FllowTitle = true;
+			frm = CreateMBForm(param) as Miniblink.MiniblinkForm;
 			if (frm == null)
 			{
 				return DialogResult.Abort;
@@ -437,7 +437,7 @@ namespace MB
 					content = string.Empty
 				});
 			};
-			var form = CreateMBParam.Create(ptr, "升级到企业版", new Size(657, 493), url, proxy, uriLoadEndCallback: (mbForm, e) =>
+			var param = CreateMBParam.Create(ptr, "升级到企业版", new Size(657, 493), url, proxy, uriLoadEndCallback: (mbForm, e) =>
 			{
 				mbForm.RunJs($"window.SetUserid('{JsEscape(launchArgs.userId)}')");
 			}
@@ -445,8 +445,8 @@ namespace MB
 			{
 				mbForm.RunJs($"window.SetUserid('{JsEscape(launchArgs.userId)}')");
 			});
-			form.FllowTitle = true;
-			frm = CreateMBForm(form) as Miniblink.MiniblinkForm;
+			param.FllowTitle = true;
+			frm = CreateMBForm(param) as Miniblink.MiniblinkForm;
 			if (frm == null)
 			{
 				return DialogResult.Abort;
@@ -570,7 +570,7 @@ namespace MB
 					content = string.Empty
 				});
 			};
-			var form = CreateMBParam.Create(ptr, "资产中心", new Size(1178, 782), url, proxy, uriLoadEndCallback: (mbForm, e) =>
+			var param = CreateMBParam.Create(ptr, "资产中心", new Size(1178, 782), url, proxy, uriLoadEndCallback: (mbForm, e) =>
 			{
 				mbForm.RunJs($"window.SetUserid('{JsEscape(launchArgs.userId)}')");
 			}
@@ -578,8 +578,8 @@ namespace MB
 			{
 				mbForm.RunJs($"window.SetUserid('{JsEscape(launchArgs.userId)}')");
 			});
-			form.FllowTitle = true;
-			frm = CreateMBForm(form) as Miniblink.MiniblinkForm;
+			param.FllowTitle = true;
+			frm = CreateMBForm(param) as Miniblink.MiniblinkForm;
 			if (frm == null)
 			{
 				return DialogResult.Abort;
