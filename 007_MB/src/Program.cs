@@ -329,16 +329,16 @@ namespace MB
 							// id instead of "-1".
 							if (launchArgs.userId != "-1")
 							{
-								var ret2 = frm.CallJsFunc("HasSmUserId", launchArgs.userId);
-								if (ret2 == null || ret2.ToString().ToLower() != "true")
+								var hasUserId = frm.CallJsFunc("HasSmUserId", launchArgs.userId);
+								if (hasUserId == null || hasUserId.ToString().ToLower() != "true")
 								{
 									frm?.RunJs($"window.SetUserid('{JsEscape(launchArgs.userId)}')");
 								}
 							}
 							else
 							{
-								var ret2 = frm.CallJsFunc("HasSmUserId", launchArgs.userId);
-								if (ret2 == null || ret2.ToString().ToLower() != "true")
+								var hasUserId = frm.CallJsFunc("HasSmUserId", launchArgs.userId);
+								if (hasUserId == null || hasUserId.ToString().ToLower() != "true")
 								{
 									frm?.RunJs($"window.SetUserid('')");
 								}
@@ -466,8 +466,8 @@ namespace MB
 						frm.SafeInvoke(obj =>
 						{
 							Application.DoEvents();
-							var ret2 = frm.CallJsFunc("HasSmUserId", launchArgs.userId);
-							if (ret2 == null || ret2.ToString().ToLower() != "true")
+							var hasUserId = frm.CallJsFunc("HasSmUserId", launchArgs.userId);
+							if (hasUserId == null || hasUserId.ToString().ToLower() != "true")
 							{
 								frm?.RunJs($"window.SetUserid('{JsEscape(launchArgs.userId)}')");
 							}
@@ -599,8 +599,8 @@ namespace MB
 						frm.SafeInvoke(obj =>
 						{
 							Application.DoEvents();
-							var ret2 = frm.CallJsFunc("HasSmUserId", launchArgs.userId);
-							if (ret2 == null || ret2.ToString().ToLower() != "true")
+							var hasUserId = frm.CallJsFunc("HasSmUserId", launchArgs.userId);
+							if (hasUserId == null || hasUserId.ToString().ToLower() != "true")
 							{
 								frm?.RunJs($"window.SetUserid('{JsEscape(launchArgs.userId)}')");
 							}
@@ -830,13 +830,13 @@ namespace MB
 			{
 				// When no valid proxy file is given, an explicit no-proxy setting is applied. Any
 				// failure is reported to the receiver, and creation of the window goes on.
-				WKEProxy? proxy2 = null;
+				WKEProxy? browserProxy = null;
 				if (launchArgs != null && !string.IsNullOrEmpty(launchArgs.proxyFile))
 				{
 					var proxyInfo = ProxySetting.GetProxyByType(launchArgs.proxyFile, false);
 					if (proxyInfo?.IsValid == true)
 					{
-						proxy2 = new WKEProxy
+						browserProxy = new WKEProxy
 						{
 							Type = wkeProxyType.WKE_PROXY_HTTP,
 							HostName = proxyInfo.Address,
@@ -844,14 +844,14 @@ namespace MB
 						};
 					}
 				}
-				if (proxy2 == null)
+				if (browserProxy == null)
 				{
-					proxy2 = new WKEProxy { Type = wkeProxyType.WKE_PROXY_NONE };
+					browserProxy = new WKEProxy { Type = wkeProxyType.WKE_PROXY_NONE };
 				}
-				if(proxy2 != null)
+				if(browserProxy != null)
 				{
-					frm.SetProxy(proxy2.Value);
-					launchArgs?.SendInfoMessageToRecv("Set Broswer proxy:" + proxy2.ObjectToJson());
+					frm.SetProxy(browserProxy.Value);
+					launchArgs?.SendInfoMessageToRecv("Set Broswer proxy:" + browserProxy.ObjectToJson());
 				}
 			}
 			catch (Exception e)
@@ -955,21 +955,21 @@ namespace MB
 				if (e.Type == NavigateType.NewWindow)
 				{
 					Form frmMB = new Form() { Text = "", Size = new Size(800, 600) };
-					MiniblinkBrowser miniblinkBrowser1 = new MiniblinkBrowser();
-					miniblinkBrowser1.Dock = DockStyle.Fill;
-					miniblinkBrowser1.FireDropFile = false;
-					miniblinkBrowser1.NetResponse += (sender1, e1) =>
+					MiniblinkBrowser browser = new MiniblinkBrowser();
+					browser.Dock = DockStyle.Fill;
+					browser.FireDropFile = false;
+					browser.NetResponse += (sender1, e1) =>
 					{
-						var docTitle = miniblinkBrowser1.DocumentTitle;
+						var docTitle = browser.DocumentTitle;
 						frmMB.UpdateUIAsync((_docTitle) =>
 						{
 							frmMB.Text = _docTitle;
 						}, docTitle);
 					};
-					frmMB.Controls.Add(miniblinkBrowser1);
+					frmMB.Controls.Add(browser);
 					frmMB.Shown += (sender1, e1) =>
 					{
-						miniblinkBrowser1.LoadUri(e.Url);
+						browser.LoadUri(e.Url);
 					};
 					frmMB.Show();
 				}
