@@ -17,7 +17,7 @@ namespace VZOfficeSDK
         public MSPPTToPdfVZOffice(Stream stream, string folder, string prefix, VZSaveImageFormat format)  : base(stream, folder, prefix, format)
         {}
         public MSPPTToPdfVZOffice(string filePath, string folder, string prefix, VZSaveImageFormat format)
-            : base(MSUtils.ConvertPointPowerToPDF(filePath), folder, prefix, format)
+            : base(MSUtils.ConvertPowerPointToPDF(filePath), folder, prefix, format)
         { }
 
     }
@@ -28,7 +28,7 @@ namespace VZOfficeSDK
         /// The source must be an existing file. Returns the PDF bytes in memory, with PowerPoint
         /// quit and the exported file deleted whether or not the export succeeds.
         /// </summary>
-        public static MemoryStream ConvertPointPowerToPDF(string srcPath)
+        public static MemoryStream ConvertPowerPointToPDF(string srcPath)
         {
             var fromPath = "";
             if (string.IsNullOrEmpty(srcPath) || !System.IO.File.Exists(srcPath))
