@@ -8,8 +8,8 @@ namespace VZOfficeSDK
     {
         private dynamic p = null;
         private dynamic application = null;
-        private float sliderWidth;
-        private float sliderHeight;
+        private float slideWidth;
+        private float slideHeight;
         private string tmpPath;
 
         public MSPPTVZOffice(string filePath, string folder, string prefix, VZSaveImageFormat fotmat)
@@ -72,8 +72,8 @@ namespace VZOfficeSDK
                 {
                     throw new NullReferenceException("PageSetup");
                 }
-                this.sliderWidth = (float)slideSize.SlideWidth;
-                this.sliderHeight = (float)slideSize.SlideHeight;
+                this.slideWidth = (float)slideSize.SlideWidth;
+                this.slideHeight = (float)slideSize.SlideHeight;
             }
             catch
             {
@@ -87,7 +87,7 @@ namespace VZOfficeSDK
         protected override String ToImage(int index)
         {
 
-            var image = getPath(index);
+            var path = getPath(index);
             if (p != null)
             {
                 try
@@ -95,14 +95,14 @@ namespace VZOfficeSDK
                     int i = 0;
                     // Slides are walked with a counter so index is zero-based; an index at or past
                     // the slide count falls through to the exception below.
-                    foreach (dynamic it in p.Slides)
+                    foreach (dynamic slide in p.Slides)
                     {
                         if (i == index)
                         {
                             // Export size is the slide size times Scale, truncated to whole units;
                             // for example a 720 by 540 slide at Scale 2 exports as 1440 by 1080.
-                            it.Export(image, Format.ToString().ToUpper(), (long)(this.sliderWidth * Scale), (long)(this.sliderHeight * Scale));
-                            return image;
+                            slide.Export(path, Format.ToString().ToUpper(), (long)(this.slideWidth * Scale), (long)(this.slideHeight * Scale));
+                            return path;
                         }
                         ++i;
                     }
