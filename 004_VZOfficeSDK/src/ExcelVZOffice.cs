@@ -338,12 +338,12 @@ namespace VZOfficeSDK
                     Cell cell = cells.GetCell(i, j); //内存中实际上只存有值的单元格，所以会有空值，需要跳过
                     if (cell != null)
                     {
-                        Aspose.Cells.Font f1 = cell.GetStyle().Font;
-                        System.Drawing.Font f2 = getFont(f1);
+                        Aspose.Cells.Font cellFont = cell.GetStyle().Font;
+                        System.Drawing.Font font = getFont(cellFont);
                         string txt = cell.StringValue;
                         if (!string.IsNullOrEmpty(txt))
                         {
-                            SizeF sf = getTextSize(txt, f2);
+                            SizeF sf = getTextSize(txt, font);
                             // The 2-unit margin leaves headroom for differences in text
                             // measurement between platforms.
                             float nH = sf.Height + 2;//+2其实不通用，为了防止在windows下没有问题，但在linux下问题，所以预留区域
@@ -352,7 +352,7 @@ namespace VZOfficeSDK
                                 maxHeight = nH;
                             }
                         }
-                        f2.Dispose();
+                        font.Dispose();
                     }
                 }
                 double height = cells.GetRowHeight(i);
@@ -423,7 +423,7 @@ namespace VZOfficeSDK
         /// </summary>
         protected override string ToImage(int index)
         {
-            int hasPage = 0;
+            int pagesCounted = 0;
             SheetRender sr = null;
             for (int sheetIndex = 0; sheetIndex < wb.Worksheets.Count; sheetIndex++)
             {
@@ -438,13 +438,13 @@ namespace VZOfficeSDK
                 }
                 for (int j = 0; j < sr.PageCount; j++)
                 {
-                    if (index == hasPage)
+                    if (index == pagesCounted)
                     {
                         string path = getPath(index);
                         sr.ToImage(j, path);
                         return path;
                     }
-                    hasPage++;
+                    pagesCounted++;
                 }
             }
             // Reached when index is negative or at least the total page count.
