@@ -65,18 +65,18 @@ namespace VZOfficeSDK
                 pptPre.SaveAs(topdf, PpSaveAsFileType.ppSaveAsPDF, MsoTriState.msoCTrue);
                 // No file means the export produced nothing. A single file is taken as the PDF
                 // whatever its name.
-                var fs = System.IO.Directory.EnumerateFiles(di).ToList();
-                if (fs.Count == 0)
+                var files = System.IO.Directory.EnumerateFiles(di).ToList();
+                if (files.Count == 0)
                 {
                     throw (new Exception("转换失败"));
                 }
-                else if (fs.Count == 1)
+                else if (files.Count == 1)
                 {
-                    topdf = fs.First();
+                    topdf = files.First();
                 }
                 else
                 {
-                    foreach (var item in fs)
+                    foreach (var item in files)
                     {
                         if (item.IndexOf("t") == 0)
                         {
@@ -88,10 +88,10 @@ namespace VZOfficeSDK
                 // Set only once a file is chosen, so cleanup deletes just the exported file. The
                 // temp folder itself is left in place.
                 fromPath = topdf;
-                using (var fs1 = new FileStream(topdf, FileMode.Open, FileAccess.Read))
+                using (var fs = new FileStream(topdf, FileMode.Open, FileAccess.Read))
                 {
                     var ms = new MemoryStream();
-                    fs1.CopyTo(ms);
+                    fs.CopyTo(ms);
                     // Returning inside the using closes the FileStream before finally tries to
                     // delete the file.
                     return ms;
@@ -198,18 +198,18 @@ namespace VZOfficeSDK
                          PDFAddLetterTags, PDFExportIncludeAnnotations, UseISO19005_1, ref m);
                         // The file name is picked the same way as in the PowerPoint conversion:
                         // one file is used as is.
-                        var fs = System.IO.Directory.EnumerateFiles(di).ToList();
-                        if (fs.Count == 0)
+                        var files = System.IO.Directory.EnumerateFiles(di).ToList();
+                        if (files.Count == 0)
                         {
                             throw (new Exception("转换失败"));
                         }
-                        else if (fs.Count == 1)
+                        else if (files.Count == 1)
                         {
-                            topdf = fs.First();
+                            topdf = files.First();
                         }
                         else
                         {
-                            foreach (var item in fs)
+                            foreach (var item in files)
                             {
                                 if (item.IndexOf("t") == 0)
                                 {
@@ -218,10 +218,10 @@ namespace VZOfficeSDK
                                 }
                             }
                         }
-                        using (var fs1 = new FileStream(topdf, FileMode.Open, FileAccess.Read))
+                        using (var fs = new FileStream(topdf, FileMode.Open, FileAccess.Read))
                         {
                             var ms = new MemoryStream();
-                            fs1.CopyTo(ms);
+                            fs.CopyTo(ms);
                             return ms;
                         }
                     }
