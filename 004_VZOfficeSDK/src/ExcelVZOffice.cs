@@ -147,7 +147,6 @@ namespace VZOfficeSDK
         }
         private bool hasMerge(Workbook wb)
         {
-            bool result = false;
             foreach (Worksheet sheet in wb.Worksheets)
             {
                 if (sheet.Cells.MergedCells.Count > 0)
@@ -155,11 +154,10 @@ namespace VZOfficeSDK
                     return true;
                 }
             }
-            return result;
+            return false;
         }
         private bool canSplit(Workbook wb)
         {
-            bool result = false;
             foreach (Worksheet sheet in wb.Worksheets)
             {
                 if (getSheetHeight(sheet) > InputHeight)
@@ -167,7 +165,7 @@ namespace VZOfficeSDK
                     return true;
                 }
             }
-            return result;
+            return false;
         }
         private struct RowMapping
         {
@@ -200,8 +198,7 @@ namespace VZOfficeSDK
                 if (curHeight >= InputHeight)
                 {
                     curHeight = cells.GetRowHeightPixel(i);
-                    int nWbIndex = newWb.Worksheets.Add();
-                    se.childSheetIndex = nWbIndex;
+                    se.childSheetIndex = newWb.Worksheets.Add();
                     idx = 0;
                 }
                 se.srcIndex = i;

@@ -58,7 +58,7 @@ namespace VZOfficeSDK
 
                 // Only the path and three numeric flags are passed to Open; the flags' meanings
                 // are set by the PowerPoint object model and are not named here.
-                p = presentations.Open((string)path, 1, 0, 0);
+                p = presentations.Open(path, 1, 0, 0);
 
                 if (p == null)
                 {

@@ -118,8 +118,7 @@ namespace VZOfficeSDK
         protected string getPath(int index)
         {
             string imgName = $"{Prefix}{index}.{Format.ToString().ToLower()}";
-            string url = Path.Combine(Folder, imgName);
-            return url;
+            return Path.Combine(Folder, imgName);
         }
 
         public List<string> GetAllPageFullPath()

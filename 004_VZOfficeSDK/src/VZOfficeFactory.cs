@@ -38,9 +38,7 @@ namespace VZOfficeSDK
                         try
                         {
                             object[] args = new object[] { filePath, folder, prefix, format };
-                            VZOffice vzo = (VZOffice)Activator.CreateInstance(typ, BindingFlags.CreateInstance, Type.DefaultBinder, args, CultureInfo.CurrentCulture);
-
-                            return vzo;
+                            return (VZOffice)Activator.CreateInstance(typ, BindingFlags.CreateInstance, Type.DefaultBinder, args, CultureInfo.CurrentCulture);
                         }
                         catch (Exception e) {
                             errors.Add(e.InnerException ?? e);
@@ -62,9 +60,7 @@ namespace VZOfficeSDK
                         try
                         {
                             object[] args = new object[] { filePath, folder, prefix, format };
-                            VZOffice vzo = (VZOffice)Activator.CreateInstance(typ, BindingFlags.CreateInstance, Type.DefaultBinder, args, CultureInfo.CurrentCulture);
-
-                            return vzo;
+                            return (VZOffice)Activator.CreateInstance(typ, BindingFlags.CreateInstance, Type.DefaultBinder, args, CultureInfo.CurrentCulture);
                         }
                         catch (Exception e)
                         {
