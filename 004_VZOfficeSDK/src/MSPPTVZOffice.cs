@@ -1,3 +1,4 @@
+using Microsoft.Office.Core;
 using System;
 using System.IO;
 using System.Runtime.InteropServices;
@@ -56,9 +57,8 @@ namespace VZOfficeSDK
                 application = Activator.CreateInstance(type);
                 dynamic presentations = application.Presentations;
 
-                // Only the path and three numeric flags are passed to Open; the flags' meanings
-                // are set by the PowerPoint object model and are not named here.
-                p = presentations.Open(path, 1, 0, 0);
+                // Opened read-only, not as untitled, and without a window.
+                p = presentations.Open(path, MsoTriState.msoCTrue, MsoTriState.msoFalse, MsoTriState.msoFalse);
 
                 if (p == null)
                 {

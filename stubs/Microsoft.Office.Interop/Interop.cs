@@ -1,6 +1,6 @@
 // Stand-in for the Office interop assemblies (Word, PowerPoint and the shared Office core): Office
 // is a host program that can't be had here. Types only (interfaces and enums), with the members
-// 004_VZOfficeSDK names, so that MSPPTToPdfVZOffice.cs compiles. There is no COM here: the code
+// 004_VZOfficeSDK names, so that its Office converters compile. There is no COM here: the code
 // asks for the application by ProgID first, which fails, so none of these is ever used.
 
 namespace Microsoft.Office.Core
