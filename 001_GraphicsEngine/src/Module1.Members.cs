@@ -153,7 +153,7 @@ internal partial class Module1
 	/// registration of OnProcessExit, each step storing its failure message first. OnProcessExit
 	/// acts once the registration is counted in unloadCounter.
 	/// </summary>
-	internal unsafe static void agt(b.LanguageSupport* e)
+	internal unsafe static void agt(CrtImplementationDetails.LanguageSupport* e)
 	{
 		if (agb() && !ph)
 		{

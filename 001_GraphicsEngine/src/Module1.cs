@@ -30,10 +30,10 @@ internal partial class Module1
 	internal static int appExitGuard;
 
 	[FixedAddressValueType]
-	internal static b.Progress loadProgress;
+	internal static CrtImplementationDetails.Progress loadProgress;
 
 	[FixedAddressValueType]
-	internal static b.Progress unloadProgress;
+	internal static CrtImplementationDetails.Progress unloadProgress;
 
 	/// <summary>
 	/// OnProcessExit does nothing while this is 0, so exit cleanup happens only after something
@@ -46,10 +46,10 @@ internal partial class Module1
 	internal static bool loadFailed;
 
 	[FixedAddressValueType]
-	internal static b.Progress startupProgress;
+	internal static CrtImplementationDetails.Progress startupProgress;
 
 	[FixedAddressValueType]
-	internal static b.Progress shutdownProgress;
+	internal static CrtImplementationDetails.Progress shutdownProgress;
 
 	[FixedAddressValueType]
 	internal unsafe static delegate*<void>* __onexitend_app_domain;
@@ -2432,22 +2432,22 @@ internal partial class Module1
 
 	internal static void ThrowNestedLoadFailure(Exception innerException, Exception nestedException)
 	{
-		throw new b.ModuleLoadExceptionHandlerException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
+		throw new CrtImplementationDetails.ModuleLoadExceptionHandlerException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
 	}
 
 	internal static void ThrowLoadFailure(string errorMessage)
 	{
-		throw new b.ModuleLoadException(errorMessage);
+		throw new CrtImplementationDetails.ModuleLoadException(errorMessage);
 	}
 
 	internal static void ThrowLoadFailureWithCause(string errorMessage, Exception innerException)
 	{
-		throw new b.ModuleLoadException(errorMessage, innerException);
+		throw new CrtImplementationDetails.ModuleLoadException(errorMessage, innerException);
 	}
 
 	internal static void RegisterUnloadHandler(EventHandler handler)
 	{
-		b.ModuleUninitializer._ModuleUninitializer.AddHandler(handler);
+		CrtImplementationDetails.ModuleUninitializer._ModuleUninitializer.AddHandler(handler);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -2496,26 +2496,26 @@ internal partial class Module1
 
 	internal static void ResetStartupProgress()
 	{
-		startupProgress = default(b.Progress);
+		startupProgress = default(CrtImplementationDetails.Progress);
 	}
 
 	internal static void ResetLoadProgress()
 	{
-		loadProgress = default(b.Progress);
+		loadProgress = default(CrtImplementationDetails.Progress);
 	}
 
 	internal static void ResetShutdownProgress()
 	{
-		shutdownProgress = default(b.Progress);
+		shutdownProgress = default(CrtImplementationDetails.Progress);
 	}
 
 	internal static void ResetUnloadProgress()
 	{
-		unloadProgress = default(b.Progress);
+		unloadProgress = default(CrtImplementationDetails.Progress);
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static void FailDefaultAppDomainInit(b.LanguageSupport* e)
+	internal unsafe static void FailDefaultAppDomainInit(CrtImplementationDetails.LanguageSupport* e)
 	{
 		Module1.SetString((bq*)e, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
 		agf();
@@ -2523,7 +2523,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal unsafe static void FailUnloadRegistration(b.LanguageSupport* e)
+	internal unsafe static void FailUnloadRegistration(CrtImplementationDetails.LanguageSupport* e)
 	{
 		Module1.SetString((bq*)e, "The C++ module failed to load during registration for the unload events.\n");
 		Module1.RegisterUnloadHandler(new EventHandler(Module1.OnProcessExit));
@@ -2581,7 +2581,7 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
 	[SecurityCritical]
-	internal unsafe static void ReleaseOnFailure(b.LanguageSupport* e, Exception innerException)
+	internal unsafe static void ReleaseOnFailure(CrtImplementationDetails.LanguageSupport* e, Exception innerException)
 	{
 		try
 		{
@@ -2599,14 +2599,14 @@ internal partial class Module1
 	}
 
 	[SecurityCritical]
-	internal unsafe static b.LanguageSupport* GetLanguageSupport(b.LanguageSupport* e)
+	internal unsafe static CrtImplementationDetails.LanguageSupport* GetLanguageSupport(CrtImplementationDetails.LanguageSupport* e)
 	{
 		Module1.AllocString((bq*)e);
 		return e;
 	}
 
 	[SecurityCritical]
-	internal unsafe static void FreeLanguageSupport(b.LanguageSupport* e)
+	internal unsafe static void FreeLanguageSupport(CrtImplementationDetails.LanguageSupport* e)
 	{
 		Module1.FreeString((bq*)e);
 	}
@@ -2620,7 +2620,7 @@ internal partial class Module1
 	[SecurityCritical]
 	[DebuggerStepThrough]
 	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
-	internal unsafe static void InitializeLanguageSupport(b.LanguageSupport* e)
+	internal unsafe static void InitializeLanguageSupport(CrtImplementationDetails.LanguageSupport* e)
 	{
 		bool registered = false;
 		RuntimeHelpers.PrepareConstrainedRegions();
@@ -2809,12 +2809,12 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal static ModuleHandle GetThisModuleHandle()
 	{
-		return typeof(b.ThisModule).Module.ModuleHandle;
+		return typeof(CrtImplementationDetails.ThisModule).Module.ModuleHandle;
 	}
 
 	/// <summary>
 	/// Treats the pointer value as a metadata token of this module and resolves it to the real
-	/// entry address. The token has to belong to the module that contains b.ThisModule, otherwise
+	/// entry address. The token has to belong to the module that contains CrtImplementationDetails.ThisModule, otherwise
 	/// resolution throws.
 	/// </summary>
 	[DebuggerStepThrough]

@@ -15,7 +15,7 @@ namespace GraphicsEngineExample
     {
         private static void Main(string[] args)
         {
-            b.LanguageSupport support;
+            CrtImplementationDetails.LanguageSupport support;
             Module1.GetLanguageSupport(&support);
             Module1.InitializeLanguageSupport(&support);
             Module1.FreeLanguageSupport(&support);

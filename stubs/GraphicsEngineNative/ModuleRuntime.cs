@@ -4,7 +4,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace b
+namespace CrtImplementationDetails
 {
 	internal enum Progress { NotStarted }
 

@@ -174,7 +174,7 @@ namespace Program.Tests.GraphicsEngine
         [Fact]
         public void StartUpIsCountedOnceAndUndoneByTheFirstProcessExitOnly()
         {
-            b.LanguageSupport support;
+            CrtImplementationDetails.LanguageSupport support;
             Module1.GetLanguageSupport(&support);
             Module1.InitializeLanguageSupport(&support);
             Assert.Equal(1, Module1.pi);
