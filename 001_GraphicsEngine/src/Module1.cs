@@ -838,7 +838,7 @@ internal partial class Module1
 	/// <summary>
 	/// Frees the native pointer stored in the first 8 bytes of the block, not the block itself.
 	/// </summary>
-	internal unsafe static void FreeNativeBlock(msclr.interop.details.be* e)
+	internal unsafe static void FreeNativeBlock(msclr.interop.details.char_buffer* e)
 	{
 		Module1.Free(*(void**)e);
 	}

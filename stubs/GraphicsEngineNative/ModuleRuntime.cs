@@ -71,5 +71,5 @@ namespace CrtImplementationDetails
 namespace msclr.interop.details
 {
 	// A native buffer holder: FreeNativeBlock frees the pointer in its first 8 bytes.
-	internal unsafe struct be { internal void* buffer; }
+	internal unsafe struct char_buffer { internal void* buffer; }
 }
