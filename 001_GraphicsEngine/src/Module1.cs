@@ -746,14 +746,14 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// The handle pattern below is the same for every bj/bk/bn/... wrapper type. The first 8 bytes
+	/// The handle pattern below is the same for every GCHandle slot type. The first 8 bytes
 	/// of the native struct hold a GCHandle as a 64-bit integer, and that handle keeps the managed
 	/// object reachable from native memory. Get/Read return its Target, Set replaces the Target
 	/// while keeping the same handle, Free releases the handle and zeroes the slot, Alloc creates
 	/// an empty handle, and Copy allocates a second, independent handle to the same object.
 	/// </summary>
 	[SecuritySafeCritical]
-	internal unsafe static GraphicsEngine.GraphicsDevice GetDevice(bj* e)
+	internal unsafe static GraphicsEngine.GraphicsDevice GetDevice(DeviceHandle* e)
 	{
 		// The cast throws InvalidCastException if the handle holds an object of another type. If
 		// the slot is 0, FromIntPtr throws instead of returning null.
@@ -762,7 +762,7 @@ internal partial class Module1
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal unsafe static bj* SetDevice(bj* e, GraphicsEngine.GraphicsDevice t)
+	internal unsafe static DeviceHandle* SetDevice(DeviceHandle* e, GraphicsEngine.GraphicsDevice t)
 	{
 		IntPtr value = new IntPtr(*(long*)e);
 		GCHandle gchandle = (GCHandle)value;
@@ -772,7 +772,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal unsafe static void FreeDevice(bj* e)
+	internal unsafe static void FreeDevice(DeviceHandle* e)
 	{
 		IntPtr value = new IntPtr(*(long*)e);
 		GCHandle gchandle = (GCHandle)value;
@@ -785,7 +785,7 @@ internal partial class Module1
 
 	[SecuritySafeCritical]
 	[DebuggerStepThrough]
-	internal unsafe static bj* AllocDevice(bj* e)
+	internal unsafe static DeviceHandle* AllocDevice(DeviceHandle* e)
 	{
 		// Allocates the handle with a null target so that Set can fill it in later without
 		// creating a new handle.
@@ -795,20 +795,20 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static D2DEngine.D2DFactory GetFactory(bk* e)
+	internal unsafe static D2DEngine.D2DFactory GetFactory(FactoryHandle* e)
 	{
 		return (D2DEngine.D2DFactory)GCHandle.FromIntPtr(new IntPtr(*(long*)e)).Target;
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static D2DEngine.D2DFactory ReadFactory(bk* e)
+	internal unsafe static D2DEngine.D2DFactory ReadFactory(FactoryHandle* e)
 	{
 		return (D2DEngine.D2DFactory)GCHandle.FromIntPtr(new IntPtr(*(long*)e)).Target;
 	}
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal unsafe static bk* SetFactory(bk* e, D2DEngine.D2DFactory t)
+	internal unsafe static FactoryHandle* SetFactory(FactoryHandle* e, D2DEngine.D2DFactory t)
 	{
 		IntPtr value = new IntPtr(*(long*)e);
 		GCHandle gchandle = (GCHandle)value;
@@ -818,7 +818,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal unsafe static void FreeFactory(bk* e)
+	internal unsafe static void FreeFactory(FactoryHandle* e)
 	{
 		IntPtr value = new IntPtr(*(long*)e);
 		GCHandle gchandle = (GCHandle)value;
@@ -828,7 +828,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
-	internal unsafe static bk* AllocFactory(bk* e)
+	internal unsafe static FactoryHandle* AllocFactory(FactoryHandle* e)
 	{
 		IntPtr intPtr = (IntPtr)GCHandle.Alloc(null);
 		*(long*)e = intPtr.ToInt64();
@@ -844,20 +844,20 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static GraphicsEngine.SignalGTTitleServer GetTitleServer(bn* e)
+	internal unsafe static GraphicsEngine.SignalGTTitleServer GetTitleServer(TitleServerHandle* e)
 	{
 		return (GraphicsEngine.SignalGTTitleServer)GCHandle.FromIntPtr(new IntPtr(*(long*)e)).Target;
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static GraphicsEngine.SignalGTTitleServer ReadTitleServer(bn* e)
+	internal unsafe static GraphicsEngine.SignalGTTitleServer ReadTitleServer(TitleServerHandle* e)
 	{
 		return (GraphicsEngine.SignalGTTitleServer)GCHandle.FromIntPtr(new IntPtr(*(long*)e)).Target;
 	}
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal unsafe static bn* SetTitleServer(bn* e, GraphicsEngine.SignalGTTitleServer t)
+	internal unsafe static TitleServerHandle* SetTitleServer(TitleServerHandle* e, GraphicsEngine.SignalGTTitleServer t)
 	{
 		IntPtr value = new IntPtr(*(long*)e);
 		GCHandle gchandle = (GCHandle)value;
@@ -867,7 +867,7 @@ internal partial class Module1
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal unsafe static void FreeTitleServer(bn* e)
+	internal unsafe static void FreeTitleServer(TitleServerHandle* e)
 	{
 		IntPtr value = new IntPtr(*(long*)e);
 		GCHandle gchandle = (GCHandle)value;
@@ -877,7 +877,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
-	internal unsafe static bn* AllocTitleServer(bn* e)
+	internal unsafe static TitleServerHandle* AllocTitleServer(TitleServerHandle* e)
 	{
 		IntPtr intPtr = (IntPtr)GCHandle.Alloc(null);
 		*(long*)e = intPtr.ToInt64();
@@ -885,20 +885,20 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static Thread GetThread(bo* e)
+	internal unsafe static Thread GetThread(ThreadHandle* e)
 	{
 		return (Thread)GCHandle.FromIntPtr(new IntPtr(*(long*)e)).Target;
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static Thread ReadThread(bo* e)
+	internal unsafe static Thread ReadThread(ThreadHandle* e)
 	{
 		return (Thread)GCHandle.FromIntPtr(new IntPtr(*(long*)e)).Target;
 	}
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal unsafe static bo* SetThread(bo* e, Thread t)
+	internal unsafe static ThreadHandle* SetThread(ThreadHandle* e, Thread t)
 	{
 		IntPtr value = new IntPtr(*(long*)e);
 		GCHandle gchandle = (GCHandle)value;
@@ -908,7 +908,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal unsafe static void FreeThread(bo* e)
+	internal unsafe static void FreeThread(ThreadHandle* e)
 	{
 		IntPtr value = new IntPtr(*(long*)e);
 		GCHandle gchandle = (GCHandle)value;
@@ -918,7 +918,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
-	internal unsafe static bo* AllocThread(bo* e)
+	internal unsafe static ThreadHandle* AllocThread(ThreadHandle* e)
 	{
 		IntPtr intPtr = (IntPtr)GCHandle.Alloc(null);
 		*(long*)e = intPtr.ToInt64();
@@ -926,14 +926,14 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static MemoryStream GetStream(bp* e)
+	internal unsafe static MemoryStream GetStream(StreamHandle* e)
 	{
 		return (MemoryStream)GCHandle.FromIntPtr(new IntPtr(*(long*)e)).Target;
 	}
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal unsafe static bp* SetStream(bp* e, MemoryStream t)
+	internal unsafe static StreamHandle* SetStream(StreamHandle* e, MemoryStream t)
 	{
 		IntPtr value = new IntPtr(*(long*)e);
 		GCHandle gchandle = (GCHandle)value;
@@ -943,7 +943,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal unsafe static void FreeStream(bp* e)
+	internal unsafe static void FreeStream(StreamHandle* e)
 	{
 		IntPtr value = new IntPtr(*(long*)e);
 		GCHandle gchandle = (GCHandle)value;
@@ -953,7 +953,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
-	internal unsafe static bp* AllocStream(bp* e)
+	internal unsafe static StreamHandle* AllocStream(StreamHandle* e)
 	{
 		IntPtr intPtr = (IntPtr)GCHandle.Alloc(null);
 		*(long*)e = intPtr.ToInt64();
@@ -961,14 +961,14 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static string GetString(bq* e)
+	internal unsafe static string GetString(StringHandle* e)
 	{
 		return (string)GCHandle.FromIntPtr(new IntPtr(*(long*)e)).Target;
 	}
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal unsafe static bq* SetString(bq* e, string t)
+	internal unsafe static StringHandle* SetString(StringHandle* e, string t)
 	{
 		IntPtr value = new IntPtr(*(long*)e);
 		GCHandle gchandle = (GCHandle)value;
@@ -978,7 +978,7 @@ internal partial class Module1
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal unsafe static void FreeString(bq* e)
+	internal unsafe static void FreeString(StringHandle* e)
 	{
 		IntPtr value = new IntPtr(*(long*)e);
 		GCHandle gchandle = (GCHandle)value;
@@ -988,7 +988,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
-	internal unsafe static bq* AllocString(bq* e)
+	internal unsafe static StringHandle* AllocString(StringHandle* e)
 	{
 		IntPtr intPtr = (IntPtr)GCHandle.Alloc(null);
 		*(long*)e = intPtr.ToInt64();
@@ -996,20 +996,20 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static GraphicsEngine.D3D9SharedDestination GetSharedDestination(br* e)
+	internal unsafe static GraphicsEngine.D3D9SharedDestination GetSharedDestination(SharedDestinationHandle* e)
 	{
 		return (GraphicsEngine.D3D9SharedDestination)GCHandle.FromIntPtr(new IntPtr(*(long*)e)).Target;
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static GraphicsEngine.D3D9SharedDestination ReadSharedDestination(br* e)
+	internal unsafe static GraphicsEngine.D3D9SharedDestination ReadSharedDestination(SharedDestinationHandle* e)
 	{
 		return (GraphicsEngine.D3D9SharedDestination)GCHandle.FromIntPtr(new IntPtr(*(long*)e)).Target;
 	}
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal unsafe static br* SetSharedDestination(br* e, GraphicsEngine.D3D9SharedDestination t)
+	internal unsafe static SharedDestinationHandle* SetSharedDestination(SharedDestinationHandle* e, GraphicsEngine.D3D9SharedDestination t)
 	{
 		IntPtr value = new IntPtr(*(long*)e);
 		GCHandle gchandle = (GCHandle)value;
@@ -1019,7 +1019,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal unsafe static void FreeSharedDestination(br* e)
+	internal unsafe static void FreeSharedDestination(SharedDestinationHandle* e)
 	{
 		IntPtr value = new IntPtr(*(long*)e);
 		GCHandle gchandle = (GCHandle)value;
@@ -1029,7 +1029,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
-	internal unsafe static br* AllocSharedDestination(br* e)
+	internal unsafe static SharedDestinationHandle* AllocSharedDestination(SharedDestinationHandle* e)
 	{
 		IntPtr intPtr = (IntPtr)GCHandle.Alloc(null);
 		*(long*)e = intPtr.ToInt64();
@@ -1037,14 +1037,14 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static Dictionary<string, bool> GetBoolMap(bs* e)
+	internal unsafe static Dictionary<string, bool> GetBoolMap(BoolMapHandle* e)
 	{
 		return (Dictionary<string, bool>)GCHandle.FromIntPtr(new IntPtr(*(long*)e)).Target;
 	}
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal unsafe static void FreeBoolMap(bs* e)
+	internal unsafe static void FreeBoolMap(BoolMapHandle* e)
 	{
 		IntPtr value = new IntPtr(*(long*)e);
 		GCHandle gchandle = (GCHandle)value;
@@ -1053,20 +1053,20 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static AnimationProperty GetProperty(bt* e)
+	internal unsafe static AnimationProperty GetProperty(PropertyHandle* e)
 	{
 		return (AnimationProperty)GCHandle.FromIntPtr(new IntPtr(*(long*)e)).Target;
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static AnimationProperty ReadProperty(bt* e)
+	internal unsafe static AnimationProperty ReadProperty(PropertyHandle* e)
 	{
 		return (AnimationProperty)GCHandle.FromIntPtr(new IntPtr(*(long*)e)).Target;
 	}
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal unsafe static void FreeProperty(bt* e)
+	internal unsafe static void FreeProperty(PropertyHandle* e)
 	{
 		IntPtr value = new IntPtr(*(long*)e);
 		GCHandle gchandle = (GCHandle)value;
@@ -1075,7 +1075,7 @@ internal partial class Module1
 	}
 
 	[SpecialName]
-	internal unsafe static bt* CopyPropertyHandle(bt* e, bt* r)
+	internal unsafe static PropertyHandle* CopyPropertyHandle(PropertyHandle* e, PropertyHandle* r)
 	{
 		// Allocates a new handle, not a copy of the handle value. Each copy owns its own handle
 		// and has to be freed on its own.
@@ -1084,7 +1084,7 @@ internal partial class Module1
 		return e;
 	}
 
-	internal unsafe static bt* AllocPropertyFrom(bt* e, AnimationProperty t)
+	internal unsafe static PropertyHandle* AllocPropertyFrom(PropertyHandle* e, AnimationProperty t)
 	{
 		IntPtr intPtr = (IntPtr)GCHandle.Alloc(t);
 		*(long*)e = intPtr.ToInt64();
@@ -1092,20 +1092,20 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static GraphicsEngine.GraphicsObject GetGraphicsObject(bw* e)
+	internal unsafe static GraphicsEngine.GraphicsObject GetGraphicsObject(GraphicsObjectHandle* e)
 	{
 		return (GraphicsEngine.GraphicsObject)GCHandle.FromIntPtr(new IntPtr(*(long*)e)).Target;
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static GraphicsEngine.GraphicsObject ReadGraphicsObject(bw* e)
+	internal unsafe static GraphicsEngine.GraphicsObject ReadGraphicsObject(GraphicsObjectHandle* e)
 	{
 		return (GraphicsEngine.GraphicsObject)GCHandle.FromIntPtr(new IntPtr(*(long*)e)).Target;
 	}
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal unsafe static void FreeGraphicsObject(bw* e)
+	internal unsafe static void FreeGraphicsObject(GraphicsObjectHandle* e)
 	{
 		IntPtr value = new IntPtr(*(long*)e);
 		GCHandle gchandle = (GCHandle)value;
@@ -1114,20 +1114,20 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static GraphicsEngine.GraphicsEventItem GetEventItem(bz* e)
+	internal unsafe static GraphicsEngine.GraphicsEventItem GetEventItem(EventItemHandle* e)
 	{
 		return (GraphicsEngine.GraphicsEventItem)GCHandle.FromIntPtr(new IntPtr(*(long*)e)).Target;
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static GraphicsEngine.GraphicsEventItem ReadEventItem(bz* e)
+	internal unsafe static GraphicsEngine.GraphicsEventItem ReadEventItem(EventItemHandle* e)
 	{
 		return (GraphicsEngine.GraphicsEventItem)GCHandle.FromIntPtr(new IntPtr(*(long*)e)).Target;
 	}
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal unsafe static bz* SetEventItem(bz* e, GraphicsEngine.GraphicsEventItem t)
+	internal unsafe static EventItemHandle* SetEventItem(EventItemHandle* e, GraphicsEngine.GraphicsEventItem t)
 	{
 		IntPtr value = new IntPtr(*(long*)e);
 		GCHandle gchandle = (GCHandle)value;
@@ -1137,7 +1137,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal unsafe static void FreeEventItem(bz* e)
+	internal unsafe static void FreeEventItem(EventItemHandle* e)
 	{
 		IntPtr value = new IntPtr(*(long*)e);
 		GCHandle gchandle = (GCHandle)value;
@@ -1147,7 +1147,7 @@ internal partial class Module1
 
 	[SecuritySafeCritical]
 	[DebuggerStepThrough]
-	internal unsafe static bz* AllocEventItem(bz* e)
+	internal unsafe static EventItemHandle* AllocEventItem(EventItemHandle* e)
 	{
 		IntPtr intPtr = (IntPtr)GCHandle.Alloc(null);
 		*(long*)e = intPtr.ToInt64();
@@ -1155,20 +1155,20 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static GraphicsEngine.GraphicsComposition GetComposition(ca* e)
+	internal unsafe static GraphicsEngine.GraphicsComposition GetComposition(CompositionHandle* e)
 	{
 		return (GraphicsEngine.GraphicsComposition)GCHandle.FromIntPtr(new IntPtr(*(long*)e)).Target;
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static GraphicsEngine.GraphicsComposition ReadComposition(ca* e)
+	internal unsafe static GraphicsEngine.GraphicsComposition ReadComposition(CompositionHandle* e)
 	{
 		return (GraphicsEngine.GraphicsComposition)GCHandle.FromIntPtr(new IntPtr(*(long*)e)).Target;
 	}
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal unsafe static ca* SetComposition(ca* e, GraphicsEngine.GraphicsComposition t)
+	internal unsafe static CompositionHandle* SetComposition(CompositionHandle* e, GraphicsEngine.GraphicsComposition t)
 	{
 		IntPtr value = new IntPtr(*(long*)e);
 		GCHandle gchandle = (GCHandle)value;
@@ -1178,7 +1178,7 @@ internal partial class Module1
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal unsafe static void FreeComposition(ca* e)
+	internal unsafe static void FreeComposition(CompositionHandle* e)
 	{
 		IntPtr value = new IntPtr(*(long*)e);
 		GCHandle gchandle = (GCHandle)value;
@@ -1188,7 +1188,7 @@ internal partial class Module1
 
 	[SecuritySafeCritical]
 	[DebuggerStepThrough]
-	internal unsafe static ca* AllocComposition(ca* e)
+	internal unsafe static CompositionHandle* AllocComposition(CompositionHandle* e)
 	{
 		IntPtr intPtr = (IntPtr)GCHandle.Alloc(null);
 		*(long*)e = intPtr.ToInt64();
@@ -1196,20 +1196,20 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static GraphicsEngine.GraphicsInstance GetInstance(cb* e)
+	internal unsafe static GraphicsEngine.GraphicsInstance GetInstance(InstanceHandle* e)
 	{
 		return (GraphicsEngine.GraphicsInstance)GCHandle.FromIntPtr(new IntPtr(*(long*)e)).Target;
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static GraphicsEngine.GraphicsInstance ReadInstance(cb* e)
+	internal unsafe static GraphicsEngine.GraphicsInstance ReadInstance(InstanceHandle* e)
 	{
 		return (GraphicsEngine.GraphicsInstance)GCHandle.FromIntPtr(new IntPtr(*(long*)e)).Target;
 	}
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal unsafe static cb* SetInstance(cb* e, GraphicsEngine.GraphicsInstance t)
+	internal unsafe static InstanceHandle* SetInstance(InstanceHandle* e, GraphicsEngine.GraphicsInstance t)
 	{
 		IntPtr value = new IntPtr(*(long*)e);
 		GCHandle gchandle = (GCHandle)value;
@@ -1219,7 +1219,7 @@ internal partial class Module1
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal unsafe static void FreeInstance(cb* e)
+	internal unsafe static void FreeInstance(InstanceHandle* e)
 	{
 		IntPtr value = new IntPtr(*(long*)e);
 		GCHandle gchandle = (GCHandle)value;
@@ -1229,7 +1229,7 @@ internal partial class Module1
 
 	[SecuritySafeCritical]
 	[DebuggerStepThrough]
-	internal unsafe static cb* AllocInstance(cb* e)
+	internal unsafe static InstanceHandle* AllocInstance(InstanceHandle* e)
 	{
 		IntPtr intPtr = (IntPtr)GCHandle.Alloc(null);
 		*(long*)e = intPtr.ToInt64();
@@ -1396,20 +1396,20 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static Dictionary<string, string> GetStringMap(ch* e)
+	internal unsafe static Dictionary<string, string> GetStringMap(StringMapHandle* e)
 	{
 		return (Dictionary<string, string>)GCHandle.FromIntPtr(new IntPtr(*(long*)e)).Target;
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static Dictionary<string, string> ReadStringMap(ch* e)
+	internal unsafe static Dictionary<string, string> ReadStringMap(StringMapHandle* e)
 	{
 		return (Dictionary<string, string>)GCHandle.FromIntPtr(new IntPtr(*(long*)e)).Target;
 	}
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal unsafe static ch* SetStringMap(ch* e, Dictionary<string, string> t)
+	internal unsafe static StringMapHandle* SetStringMap(StringMapHandle* e, Dictionary<string, string> t)
 	{
 		IntPtr value = new IntPtr(*(long*)e);
 		GCHandle gchandle = (GCHandle)value;
@@ -1419,7 +1419,7 @@ internal partial class Module1
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal unsafe static void FreeStringMap(ch* e)
+	internal unsafe static void FreeStringMap(StringMapHandle* e)
 	{
 		IntPtr value = new IntPtr(*(long*)e);
 		GCHandle gchandle = (GCHandle)value;
@@ -1429,7 +1429,7 @@ internal partial class Module1
 
 	[SecuritySafeCritical]
 	[DebuggerStepThrough]
-	internal unsafe static ch* AllocStringMap(ch* e)
+	internal unsafe static StringMapHandle* AllocStringMap(StringMapHandle* e)
 	{
 		IntPtr intPtr = (IntPtr)GCHandle.Alloc(null);
 		*(long*)e = intPtr.ToInt64();
@@ -1437,20 +1437,20 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static Queue GetQueue(ci* e)
+	internal unsafe static Queue GetQueue(QueueHandle* e)
 	{
 		return (Queue)GCHandle.FromIntPtr(new IntPtr(*(long*)e)).Target;
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static Queue ReadQueue(ci* e)
+	internal unsafe static Queue ReadQueue(QueueHandle* e)
 	{
 		return (Queue)GCHandle.FromIntPtr(new IntPtr(*(long*)e)).Target;
 	}
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal unsafe static ci* SetQueue(ci* e, Queue t)
+	internal unsafe static QueueHandle* SetQueue(QueueHandle* e, Queue t)
 	{
 		IntPtr value = new IntPtr(*(long*)e);
 		GCHandle gchandle = (GCHandle)value;
@@ -1460,7 +1460,7 @@ internal partial class Module1
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal unsafe static void FreeQueue(ci* e)
+	internal unsafe static void FreeQueue(QueueHandle* e)
 	{
 		IntPtr value = new IntPtr(*(long*)e);
 		GCHandle gchandle = (GCHandle)value;
@@ -1470,7 +1470,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
-	internal unsafe static ci* AllocQueue(ci* e)
+	internal unsafe static QueueHandle* AllocQueue(QueueHandle* e)
 	{
 		IntPtr intPtr = (IntPtr)GCHandle.Alloc(null);
 		*(long*)e = intPtr.ToInt64();
@@ -1489,7 +1489,7 @@ internal partial class Module1
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal unsafe static void FreeObjectRef(aq* e)
+	internal unsafe static void FreeObjectRef(ObjectHandle* e)
 	{
 		IntPtr value = new IntPtr(*(long*)e);
 		GCHandle gchandle = (GCHandle)value;
@@ -1498,7 +1498,7 @@ internal partial class Module1
 	}
 
 	[SpecialName]
-	internal unsafe static aq* CopyObjectRef(aq* e, aq* r)
+	internal unsafe static ObjectHandle* CopyObjectRef(ObjectHandle* e, ObjectHandle* r)
 	{
 		IntPtr intPtr = (IntPtr)GCHandle.Alloc(GCHandle.FromIntPtr(new IntPtr(*(long*)r)).Target);
 		*(long*)e = intPtr.ToInt64();
@@ -1652,13 +1652,13 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static object GetObject(aq* e)
+	internal unsafe static object GetObject(ObjectHandle* e)
 	{
 		return GCHandle.FromIntPtr(new IntPtr(*(long*)e)).Target;
 	}
 
 	[SpecialName]
-	internal unsafe static bw* CopyBwHandle(bw* e, bw* r)
+	internal unsafe static GraphicsObjectHandle* CopyGraphicsObjectHandle(GraphicsObjectHandle* e, GraphicsObjectHandle* r)
 	{
 		IntPtr intPtr = (IntPtr)GCHandle.Alloc(GCHandle.FromIntPtr(new IntPtr(*(long*)r)).Target);
 		*(long*)e = intPtr.ToInt64();
@@ -1666,14 +1666,14 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static HwndSource GetHwndSource(dy* e)
+	internal unsafe static HwndSource GetHwndSource(HwndSourceHandle* e)
 	{
 		return (HwndSource)GCHandle.FromIntPtr(new IntPtr(*(long*)e)).Target;
 	}
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal unsafe static dy* SetHwndSource(dy* e, HwndSource t)
+	internal unsafe static HwndSourceHandle* SetHwndSource(HwndSourceHandle* e, HwndSource t)
 	{
 		IntPtr value = new IntPtr(*(long*)e);
 		GCHandle gchandle = (GCHandle)value;
@@ -1683,7 +1683,7 @@ internal partial class Module1
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal unsafe static void FreeHwndSource(dy* e)
+	internal unsafe static void FreeHwndSource(HwndSourceHandle* e)
 	{
 		IntPtr value = new IntPtr(*(long*)e);
 		GCHandle gchandle = (GCHandle)value;
@@ -1692,20 +1692,20 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static Storyboard GetStoryboard(dz* e)
+	internal unsafe static Storyboard GetStoryboard(StoryboardHandle* e)
 	{
 		return (Storyboard)GCHandle.FromIntPtr(new IntPtr(*(long*)e)).Target;
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static Storyboard ReadStoryboard(dz* e)
+	internal unsafe static Storyboard ReadStoryboard(StoryboardHandle* e)
 	{
 		return (Storyboard)GCHandle.FromIntPtr(new IntPtr(*(long*)e)).Target;
 	}
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal unsafe static dz* SetStoryboard(dz* e, Storyboard t)
+	internal unsafe static StoryboardHandle* SetStoryboard(StoryboardHandle* e, Storyboard t)
 	{
 		IntPtr value = new IntPtr(*(long*)e);
 		GCHandle gchandle = (GCHandle)value;
@@ -1715,7 +1715,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal unsafe static void FreeStoryboard(dz* e)
+	internal unsafe static void FreeStoryboard(StoryboardHandle* e)
 	{
 		IntPtr value = new IntPtr(*(long*)e);
 		GCHandle gchandle = (GCHandle)value;
@@ -1724,20 +1724,20 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static UserControl GetUserControl(ea* e)
+	internal unsafe static UserControl GetUserControl(UserControlHandle* e)
 	{
 		return (UserControl)GCHandle.FromIntPtr(new IntPtr(*(long*)e)).Target;
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static UserControl ReadUserControl(ea* e)
+	internal unsafe static UserControl ReadUserControl(UserControlHandle* e)
 	{
 		return (UserControl)GCHandle.FromIntPtr(new IntPtr(*(long*)e)).Target;
 	}
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal unsafe static ea* SetUserControl(ea* e, UserControl t)
+	internal unsafe static UserControlHandle* SetUserControl(UserControlHandle* e, UserControl t)
 	{
 		IntPtr value = new IntPtr(*(long*)e);
 		GCHandle gchandle = (GCHandle)value;
@@ -1747,7 +1747,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal unsafe static void FreeUserControl(ea* e)
+	internal unsafe static void FreeUserControl(UserControlHandle* e)
 	{
 		IntPtr value = new IntPtr(*(long*)e);
 		GCHandle gchandle = (GCHandle)value;
@@ -1767,7 +1767,7 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static string ReadString(bq* e)
+	internal unsafe static string ReadString(StringHandle* e)
 	{
 		return (string)GCHandle.FromIntPtr(new IntPtr(*(long*)e)).Target;
 	}
@@ -1846,14 +1846,14 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static FrameworkElement GetFrameworkElement(ek* e)
+	internal unsafe static FrameworkElement GetFrameworkElement(ElementHandle* e)
 	{
 		return (FrameworkElement)GCHandle.FromIntPtr(new IntPtr(*(long*)e)).Target;
 	}
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal unsafe static void FreeFrameworkElement(ek* e)
+	internal unsafe static void FreeFrameworkElement(ElementHandle* e)
 	{
 		IntPtr value = new IntPtr(*(long*)e);
 		GCHandle gchandle = (GCHandle)value;
@@ -1862,7 +1862,7 @@ internal partial class Module1
 	}
 
 	[SpecialName]
-	internal unsafe static ek* CopyElementHandle(ek* e, ek* r)
+	internal unsafe static ElementHandle* CopyElementHandle(ElementHandle* e, ElementHandle* r)
 	{
 		IntPtr intPtr = (IntPtr)GCHandle.Alloc(GCHandle.FromIntPtr(new IntPtr(*(long*)r)).Target);
 		*(long*)e = intPtr.ToInt64();
@@ -1870,14 +1870,14 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static Visual GetVisual(ej* e)
+	internal unsafe static Visual GetVisual(VisualHandle* e)
 	{
 		return (Visual)GCHandle.FromIntPtr(new IntPtr(*(long*)e)).Target;
 	}
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal unsafe static void FreeVisual(ej* e)
+	internal unsafe static void FreeVisual(VisualHandle* e)
 	{
 		IntPtr value = new IntPtr(*(long*)e);
 		GCHandle gchandle = (GCHandle)value;
@@ -1886,7 +1886,7 @@ internal partial class Module1
 	}
 
 	[SpecialName]
-	internal unsafe static ej* CopyVisualHandle(ej* e, ej* r)
+	internal unsafe static VisualHandle* CopyVisualHandle(VisualHandle* e, VisualHandle* r)
 	{
 		IntPtr intPtr = (IntPtr)GCHandle.Alloc(GCHandle.FromIntPtr(new IntPtr(*(long*)r)).Target);
 		*(long*)e = intPtr.ToInt64();
@@ -1894,20 +1894,20 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static AutoResetEvent GetResetEvent(eo* e)
+	internal unsafe static AutoResetEvent GetResetEvent(ResetEventHandle* e)
 	{
 		return (AutoResetEvent)GCHandle.FromIntPtr(new IntPtr(*(long*)e)).Target;
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static AutoResetEvent ReadResetEvent(eo* e)
+	internal unsafe static AutoResetEvent ReadResetEvent(ResetEventHandle* e)
 	{
 		return (AutoResetEvent)GCHandle.FromIntPtr(new IntPtr(*(long*)e)).Target;
 	}
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal unsafe static eo* SetResetEvent(eo* e, AutoResetEvent t)
+	internal unsafe static ResetEventHandle* SetResetEvent(ResetEventHandle* e, AutoResetEvent t)
 	{
 		IntPtr value = new IntPtr(*(long*)e);
 		GCHandle gchandle = (GCHandle)value;
@@ -1917,7 +1917,7 @@ internal partial class Module1
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal unsafe static void FreeResetEvent(eo* e)
+	internal unsafe static void FreeResetEvent(ResetEventHandle* e)
 	{
 		IntPtr value = new IntPtr(*(long*)e);
 		GCHandle gchandle = (GCHandle)value;
@@ -1927,7 +1927,7 @@ internal partial class Module1
 
 	[SecuritySafeCritical]
 	[DebuggerStepThrough]
-	internal unsafe static eo* AllocResetEvent(eo* e)
+	internal unsafe static ResetEventHandle* AllocResetEvent(ResetEventHandle* e)
 	{
 		IntPtr intPtr = (IntPtr)GCHandle.Alloc(null);
 		*(long*)e = intPtr.ToInt64();
@@ -2040,14 +2040,14 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static Dispatcher GetDispatcher(es* e)
+	internal unsafe static Dispatcher GetDispatcher(DispatcherHandle* e)
 	{
 		return (Dispatcher)GCHandle.FromIntPtr(new IntPtr(*(long*)e)).Target;
 	}
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal unsafe static es* SetDispatcher(es* e, Dispatcher t)
+	internal unsafe static DispatcherHandle* SetDispatcher(DispatcherHandle* e, Dispatcher t)
 	{
 		IntPtr value = new IntPtr(*(long*)e);
 		GCHandle gchandle = (GCHandle)value;
@@ -2057,7 +2057,7 @@ internal partial class Module1
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal unsafe static void FreeDispatcher(es* e)
+	internal unsafe static void FreeDispatcher(DispatcherHandle* e)
 	{
 		IntPtr value = new IntPtr(*(long*)e);
 		GCHandle gchandle = (GCHandle)value;
@@ -2066,26 +2066,26 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static HwndSource ReadHwndSource(dy* e)
+	internal unsafe static HwndSource ReadHwndSource(HwndSourceHandle* e)
 	{
 		return (HwndSource)GCHandle.FromIntPtr(new IntPtr(*(long*)e)).Target;
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static Dictionary<string, DoubleAnimation> GetAnimationMap(et* e)
+	internal unsafe static Dictionary<string, DoubleAnimation> GetAnimationMap(AnimationMapHandle* e)
 	{
 		return (Dictionary<string, DoubleAnimation>)GCHandle.FromIntPtr(new IntPtr(*(long*)e)).Target;
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static Dictionary<string, DoubleAnimation> ReadAnimationMap(et* e)
+	internal unsafe static Dictionary<string, DoubleAnimation> ReadAnimationMap(AnimationMapHandle* e)
 	{
 		return (Dictionary<string, DoubleAnimation>)GCHandle.FromIntPtr(new IntPtr(*(long*)e)).Target;
 	}
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal unsafe static void FreeAnimationMap(et* e)
+	internal unsafe static void FreeAnimationMap(AnimationMapHandle* e)
 	{
 		IntPtr value = new IntPtr(*(long*)e);
 		GCHandle gchandle = (GCHandle)value;
@@ -2094,14 +2094,14 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static RenderTargetBitmap GetRenderTarget(eu* e)
+	internal unsafe static RenderTargetBitmap GetRenderTarget(RenderTargetHandle* e)
 	{
 		return (RenderTargetBitmap)GCHandle.FromIntPtr(new IntPtr(*(long*)e)).Target;
 	}
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal unsafe static eu* SetRenderTarget(eu* e, RenderTargetBitmap t)
+	internal unsafe static RenderTargetHandle* SetRenderTarget(RenderTargetHandle* e, RenderTargetBitmap t)
 	{
 		IntPtr value = new IntPtr(*(long*)e);
 		GCHandle gchandle = (GCHandle)value;
@@ -2111,7 +2111,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal unsafe static void FreeRenderTarget(eu* e)
+	internal unsafe static void FreeRenderTarget(RenderTargetHandle* e)
 	{
 		IntPtr value = new IntPtr(*(long*)e);
 		GCHandle gchandle = (GCHandle)value;
@@ -2120,14 +2120,14 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static DispatcherObject GetDispatcherObject(el* e)
+	internal unsafe static DispatcherObject GetDispatcherObject(DispatcherObjectHandle* e)
 	{
 		return (DispatcherObject)GCHandle.FromIntPtr(new IntPtr(*(long*)e)).Target;
 	}
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal unsafe static void FreeDispatcherObject(el* e)
+	internal unsafe static void FreeDispatcherObject(DispatcherObjectHandle* e)
 	{
 		IntPtr value = new IntPtr(*(long*)e);
 		GCHandle gchandle = (GCHandle)value;
@@ -2136,7 +2136,7 @@ internal partial class Module1
 	}
 
 	[SpecialName]
-	internal unsafe static el* CopyDispatcherObjectHandle(el* e, el* r)
+	internal unsafe static DispatcherObjectHandle* CopyDispatcherObjectHandle(DispatcherObjectHandle* e, DispatcherObjectHandle* r)
 	{
 		IntPtr intPtr = (IntPtr)GCHandle.Alloc(GCHandle.FromIntPtr(new IntPtr(*(long*)r)).Target);
 		*(long*)e = intPtr.ToInt64();
@@ -2144,14 +2144,14 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static Delegate GetDelegate(em* e)
+	internal unsafe static Delegate GetDelegate(DelegateHandle* e)
 	{
 		return (Delegate)GCHandle.FromIntPtr(new IntPtr(*(long*)e)).Target;
 	}
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal unsafe static void FreeDelegate(em* e)
+	internal unsafe static void FreeDelegate(DelegateHandle* e)
 	{
 		IntPtr value = new IntPtr(*(long*)e);
 		GCHandle gchandle = (GCHandle)value;
@@ -2160,7 +2160,7 @@ internal partial class Module1
 	}
 
 	[SpecialName]
-	internal unsafe static em* CopyDelegateHandle(em* e, em* r)
+	internal unsafe static DelegateHandle* CopyDelegateHandle(DelegateHandle* e, DelegateHandle* r)
 	{
 		IntPtr intPtr = (IntPtr)GCHandle.Alloc(GCHandle.FromIntPtr(new IntPtr(*(long*)r)).Target);
 		*(long*)e = intPtr.ToInt64();
@@ -2168,7 +2168,7 @@ internal partial class Module1
 	}
 
 	[SpecialName]
-	internal unsafe static bq* CopyStringHandle(bq* e, bq* r)
+	internal unsafe static StringHandle* CopyStringHandle(StringHandle* e, StringHandle* r)
 	{
 		IntPtr intPtr = (IntPtr)GCHandle.Alloc(GCHandle.FromIntPtr(new IntPtr(*(long*)r)).Target);
 		*(long*)e = intPtr.ToInt64();
@@ -2176,20 +2176,20 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static Panel GetPanel(en* e)
+	internal unsafe static Panel GetPanel(PanelHandle* e)
 	{
 		return (Panel)GCHandle.FromIntPtr(new IntPtr(*(long*)e)).Target;
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static Panel ReadPanel(en* e)
+	internal unsafe static Panel ReadPanel(PanelHandle* e)
 	{
 		return (Panel)GCHandle.FromIntPtr(new IntPtr(*(long*)e)).Target;
 	}
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal unsafe static void FreePanel(en* e)
+	internal unsafe static void FreePanel(PanelHandle* e)
 	{
 		IntPtr value = new IntPtr(*(long*)e);
 		GCHandle gchandle = (GCHandle)value;
@@ -2198,14 +2198,14 @@ internal partial class Module1
 	}
 
 	[SpecialName]
-	internal unsafe static en* CopyPanelHandle(en* e, en* r)
+	internal unsafe static PanelHandle* CopyPanelHandle(PanelHandle* e, PanelHandle* r)
 	{
 		IntPtr intPtr = (IntPtr)GCHandle.Alloc(GCHandle.FromIntPtr(new IntPtr(*(long*)r)).Target);
 		*(long*)e = intPtr.ToInt64();
 		return e;
 	}
 
-	internal unsafe static en* AllocPanelFrom(en* e, Panel t)
+	internal unsafe static PanelHandle* AllocPanelFrom(PanelHandle* e, Panel t)
 	{
 		IntPtr intPtr = (IntPtr)GCHandle.Alloc(t);
 		*(long*)e = intPtr.ToInt64();
@@ -2349,20 +2349,20 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static WPFTitleRenderer GetTitleRenderer(fg* e)
+	internal unsafe static WPFTitleRenderer GetTitleRenderer(TitleRendererHandle* e)
 	{
 		return (WPFTitleRenderer)GCHandle.FromIntPtr(new IntPtr(*(long*)e)).Target;
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static WPFTitleRenderer ReadTitleRenderer(fg* e)
+	internal unsafe static WPFTitleRenderer ReadTitleRenderer(TitleRendererHandle* e)
 	{
 		return (WPFTitleRenderer)GCHandle.FromIntPtr(new IntPtr(*(long*)e)).Target;
 	}
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal unsafe static fg* SetTitleRenderer(fg* e, WPFTitleRenderer t)
+	internal unsafe static TitleRendererHandle* SetTitleRenderer(TitleRendererHandle* e, WPFTitleRenderer t)
 	{
 		IntPtr value = new IntPtr(*(long*)e);
 		GCHandle gchandle = (GCHandle)value;
@@ -2372,7 +2372,7 @@ internal partial class Module1
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal unsafe static void FreeTitleRenderer(fg* e)
+	internal unsafe static void FreeTitleRenderer(TitleRendererHandle* e)
 	{
 		IntPtr value = new IntPtr(*(long*)e);
 		GCHandle gchandle = (GCHandle)value;
@@ -2382,7 +2382,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
-	internal unsafe static fg* AllocTitleRenderer(fg* e)
+	internal unsafe static TitleRendererHandle* AllocTitleRenderer(TitleRendererHandle* e)
 	{
 		IntPtr intPtr = (IntPtr)GCHandle.Alloc(null);
 		*(long*)e = intPtr.ToInt64();
@@ -2390,20 +2390,20 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static NortaRix.WPFTitleRender.WPFTitle GetWPFTitle(fh* e)
+	internal unsafe static NortaRix.WPFTitleRender.WPFTitle GetWPFTitle(WPFTitleHandle* e)
 	{
 		return (NortaRix.WPFTitleRender.WPFTitle)GCHandle.FromIntPtr(new IntPtr(*(long*)e)).Target;
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static NortaRix.WPFTitleRender.WPFTitle ReadWPFTitle(fh* e)
+	internal unsafe static NortaRix.WPFTitleRender.WPFTitle ReadWPFTitle(WPFTitleHandle* e)
 	{
 		return (NortaRix.WPFTitleRender.WPFTitle)GCHandle.FromIntPtr(new IntPtr(*(long*)e)).Target;
 	}
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal unsafe static fh* SetWPFTitle(fh* e, NortaRix.WPFTitleRender.WPFTitle t)
+	internal unsafe static WPFTitleHandle* SetWPFTitle(WPFTitleHandle* e, NortaRix.WPFTitleRender.WPFTitle t)
 	{
 		IntPtr value = new IntPtr(*(long*)e);
 		GCHandle gchandle = (GCHandle)value;
@@ -2413,7 +2413,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal unsafe static void FreeWPFTitle(fh* e)
+	internal unsafe static void FreeWPFTitle(WPFTitleHandle* e)
 	{
 		IntPtr value = new IntPtr(*(long*)e);
 		GCHandle gchandle = (GCHandle)value;
@@ -2423,7 +2423,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
-	internal unsafe static fh* AllocWPFTitle(fh* e)
+	internal unsafe static WPFTitleHandle* AllocWPFTitle(WPFTitleHandle* e)
 	{
 		IntPtr intPtr = (IntPtr)GCHandle.Alloc(null);
 		*(long*)e = intPtr.ToInt64();
@@ -2517,7 +2517,7 @@ internal partial class Module1
 	[SecuritySafeCritical]
 	internal unsafe static void FailDefaultAppDomainInit(CrtImplementationDetails.LanguageSupport* e)
 	{
-		Module1.SetString((bq*)e, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
+		Module1.SetString((StringHandle*)e, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
 		agf();
 	}
 
@@ -2525,7 +2525,7 @@ internal partial class Module1
 	[SecurityCritical]
 	internal unsafe static void FailUnloadRegistration(CrtImplementationDetails.LanguageSupport* e)
 	{
-		Module1.SetString((bq*)e, "The C++ module failed to load during registration for the unload events.\n");
+		Module1.SetString((StringHandle*)e, "The C++ module failed to load during registration for the unload events.\n");
 		Module1.RegisterUnloadHandler(new EventHandler(Module1.OnProcessExit));
 	}
 
@@ -2601,14 +2601,14 @@ internal partial class Module1
 	[SecurityCritical]
 	internal unsafe static CrtImplementationDetails.LanguageSupport* GetLanguageSupport(CrtImplementationDetails.LanguageSupport* e)
 	{
-		Module1.AllocString((bq*)e);
+		Module1.AllocString((StringHandle*)e);
 		return e;
 	}
 
 	[SecurityCritical]
 	internal unsafe static void FreeLanguageSupport(CrtImplementationDetails.LanguageSupport* e)
 	{
-		Module1.FreeString((bq*)e);
+		Module1.FreeString((StringHandle*)e);
 	}
 
 	/// <summary>
@@ -2626,7 +2626,7 @@ internal partial class Module1
 		RuntimeHelpers.PrepareConstrainedRegions();
 		try
 		{
-			Module1.SetString((bq*)e, "The C++ module failed to load.\n");
+			Module1.SetString((StringHandle*)e, "The C++ module failed to load.\n");
 			RuntimeHelpers.PrepareConstrainedRegions();
 			try
 			{
@@ -2646,7 +2646,7 @@ internal partial class Module1
 			}
 			// Always rethrows as a module load failure, with the stored message and the original
 			// exception as the cause.
-			Module1.ThrowLoadFailureWithCause(Module1.GetString((bq*)e), ex);
+			Module1.ThrowLoadFailureWithCause(Module1.GetString((StringHandle*)e), ex);
 		}
 	}
 

@@ -21,7 +21,7 @@ namespace GraphicsEngineExample
             Module1.FreeLanguageSupport(&support);
 
             // The renderer keeps each object of the title behind a GCHandle in a native slot.
-            bw slot;
+            GraphicsObjectHandle slot;
             slot.handle = GCHandle.ToIntPtr(GCHandle.Alloc(new TickerObject())).ToInt64();
             foreach (string arg in args)
             {

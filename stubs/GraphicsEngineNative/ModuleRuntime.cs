@@ -12,7 +12,7 @@ namespace CrtImplementationDetails
 	internal class ThisModule { }
 
 	// The start-up block: its first 8 bytes are the GCHandle slot of the load-failure message.
-	internal struct LanguageSupport { internal bq message; }
+	internal struct LanguageSupport { internal StringHandle message; }
 
 	internal class ModuleLoadException : Exception
 	{

@@ -109,7 +109,7 @@ namespace Program.Tests.GraphicsEngine
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static WeakReference StoreNewDevice(bj* slot)
+        private static WeakReference StoreNewDevice(DeviceHandle* slot)
         {
             var device = new GraphicsDevice();
             Module1.SetDevice(slot, device);
@@ -119,7 +119,7 @@ namespace Program.Tests.GraphicsEngine
         [Fact]
         public void SlotKeepsItsObjectReachableAndACopyIsAnIndependentHandle()
         {
-            bj device;
+            DeviceHandle device;
             Module1.AllocDevice(&device);
             Assert.Null(Module1.GetDevice(&device));
             WeakReference stored = StoreNewDevice(&device);
@@ -131,7 +131,7 @@ namespace Program.Tests.GraphicsEngine
             Assert.Equal(0L, device.handle);
 
             var property = new AnimationProperty();
-            bt original, copy;
+            PropertyHandle original, copy;
             Module1.AllocPropertyFrom(&original, property);
             Module1.CopyPropertyHandle(&copy, &original);
             Assert.NotEqual(original.handle, copy.handle);
@@ -178,7 +178,7 @@ namespace Program.Tests.GraphicsEngine
             Module1.GetLanguageSupport(&support);
             Module1.InitializeLanguageSupport(&support);
             Assert.Equal(1, Module1.pi);
-            Assert.Equal("The C++ module failed to load during registration for the unload events.\n", Module1.GetString((bq*)&support));
+            Assert.Equal("The C++ module failed to load during registration for the unload events.\n", Module1.GetString((StringHandle*)&support));
 
             Module1.OnProcessExit(null, EventArgs.Empty);
             Module1.OnProcessExit(null, EventArgs.Empty);
