@@ -8,28 +8,28 @@ internal partial class Module1
 	/// <summary>
 	/// Number of start-ups counted by InitializeLanguageSupport and not yet undone.
 	/// </summary>
-	internal static int pi;
+	internal static int startupCount;
 
 	/// <summary>
-	/// Set once the default app domain's part of the start-up has run (agf); RunExitCallbacks clears
+	/// Set once the default app domain's part of the start-up has run (InitializeDefaultDomain); RunExitCallbacks clears
 	/// it.
 	/// </summary>
-	internal static bool ph;
+	internal static bool defaultDomainInitialized;
 
 	/// <summary>
 	/// Set once the native part of the start-up has run; RunExitCallbacks clears it.
 	/// </summary>
-	internal static bool pn;
+	internal static bool nativeInitialized;
 
 	/// <summary>
 	/// Set when this module started the native C runtime, so that exit tears it down with _cexit.
 	/// </summary>
-	internal static bool pk;
+	internal static bool startedNativeRuntime;
 
 	/// <summary>
 	/// Set when the last counted start-up is undone and the exit callbacks are about to run.
 	/// </summary>
-	internal static bool pf;
+	internal static bool exitPending;
 
 	/// <summary>
 	/// The module's exit list, as _initatexit_m sets it up: its start and its end, both encoded
@@ -37,11 +37,11 @@ internal partial class Module1
 	/// function pointers): Mono cannot compile a method that reads a field of a function-pointer
 	/// type.
 	/// </summary>
-	internal unsafe static void* pz;
+	internal unsafe static void* __onexitbegin_m;
 
-	internal unsafe static void* qd;
+	internal unsafe static void* __onexitend_m;
 
-	internal static ulong qa;
+	internal static ulong __exit_list_size;
 
 	/// <summary>
 	/// The reason of the native DllMain call in progress. The native loader does not call into this
@@ -56,7 +56,7 @@ internal partial class Module1
 	/// FontWeight and FontSize as numbers, Fill as the signed ARGB integer. Other keys, and a null
 	/// key or value, change nothing.
 	/// </summary>
-	internal unsafe static void sb(AnimationRendererGT* e, GraphicsEngine.TextObjectBase textObject, string key, string value)
+	internal unsafe static void ApplyTextProperty(AnimationRendererGT* e, GraphicsEngine.TextObjectBase textObject, string key, string value)
 	{
 		if (key == null || value == null)
 		{
@@ -92,7 +92,7 @@ internal partial class Module1
 	/// <summary>
 	/// Stores the object behind a new GCHandle in valueHandle.
 	/// </summary>
-	internal unsafe static void ahf(object value)
+	internal unsafe static void AllocStoredValue(object value)
 	{
 		valueHandle = GCHandle.ToIntPtr(GCHandle.Alloc(value)).ToPointer();
 	}
@@ -100,7 +100,7 @@ internal partial class Module1
 	/// <summary>
 	/// The stored object, or null when nothing is stored.
 	/// </summary>
-	internal unsafe static object ahg()
+	internal unsafe static object GetStoredObject()
 	{
 		if (valueHandle == null)
 		{
@@ -112,7 +112,7 @@ internal partial class Module1
 	/// <summary>
 	/// Frees the stored handle and clears valueHandle.
 	/// </summary>
-	internal unsafe static void ahh()
+	internal unsafe static void FreeStoredValue()
 	{
 		if (valueHandle != null)
 		{
@@ -122,10 +122,10 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// Whether this is the process's default app domain, whose part of the start-up agf runs.
+	/// Whether this is the process's default app domain, whose part of the start-up InitializeDefaultDomain runs.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static bool agb()
+	internal static bool IsDefaultDomain()
 	{
 		return AppDomain.CurrentDomain.IsDefaultAppDomain();
 	}
@@ -135,7 +135,7 @@ internal partial class Module1
 	/// (stubs/GraphicsEngineNative) has none.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static bool agc()
+	internal static bool HasNativeRuntime()
 	{
 		return false;
 	}
@@ -143,9 +143,9 @@ internal partial class Module1
 	/// <summary>
 	/// The default app domain's part of the start-up.
 	/// </summary>
-	internal static void agf()
+	internal static void InitializeDefaultDomain()
 	{
-		ph = true;
+		defaultDomainInitialized = true;
 	}
 
 	/// <summary>
@@ -153,9 +153,9 @@ internal partial class Module1
 	/// registration of OnProcessExit, each step storing its failure message first. OnProcessExit
 	/// acts once the registration is counted in unloadCounter.
 	/// </summary>
-	internal unsafe static void agt(CrtImplementationDetails.LanguageSupport* e)
+	internal unsafe static void RunStartup(CrtImplementationDetails.LanguageSupport* e)
 	{
-		if (agb() && !ph)
+		if (IsDefaultDomain() && !defaultDomainInitialized)
 		{
 			Module1.FailDefaultAppDomainInit(e);
 		}
@@ -167,9 +167,9 @@ internal partial class Module1
 	/// Runs when the last counted start-up is undone: the exit is pending, and the module's exit
 	/// callbacks run.
 	/// </summary>
-	internal unsafe static void agw()
+	internal unsafe static void ExitLastDomain()
 	{
-		pf = true;
+		exitPending = true;
 		Module1.RunExitCallbacks(null);
 	}
 
@@ -201,12 +201,12 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void _exit_callback()
 	{
-		if (qa != 0UL)
+		if (__exit_list_size != 0UL)
 		{
-			Module1.RunExitList(pz, qd);
-			pz = null;
-			qd = null;
-			qa = 0UL;
+			Module1.RunExitList(__onexitbegin_m, __onexitend_m);
+			__onexitbegin_m = null;
+			__onexitend_m = null;
+			__exit_list_size = 0UL;
 		}
 	}
 
@@ -230,7 +230,7 @@ internal partial class Module1
 	/// A block of size bytes from the process heap, for the allocations too large for AllocateHeap.
 	/// A size that no block can have, such as ulong.MaxValue, fails with OutOfMemoryException.
 	/// </summary>
-	internal unsafe static void* ys(ulong size)
+	internal unsafe static void* AllocateLargeBlock(ulong size)
 	{
 		return Marshal.AllocHGlobal(new IntPtr((long)size)).ToPointer();
 	}
@@ -238,14 +238,14 @@ internal partial class Module1
 	/// <summary>
 	/// Starts the native renderer. Stand-in: the renderer is not rebuilt here, so nothing starts.
 	/// </summary>
-	internal static void re()
+	internal static void StartNativeRenderer()
 	{
 	}
 
 	/// <summary>
 	/// The render thread's loop. Stand-in: the renderer is not rebuilt here, so it returns at once.
 	/// </summary>
-	internal unsafe static void rm(AnimationRendererGT* renderer)
+	internal unsafe static void RunRenderLoop(AnimationRendererGT* renderer)
 	{
 	}
 }

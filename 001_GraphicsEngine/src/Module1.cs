@@ -62,7 +62,7 @@ internal partial class Module1
 	internal unsafe static void* valueHandle;
 
 	/// <summary>
-	/// Nesting count for AcquireLock and ReleaseLock; ReleaseLock calls ahh when the count drops
+	/// Nesting count for AcquireLock and ReleaseLock; ReleaseLock calls FreeStoredValue when the count drops
 	/// back to 0.
 	/// </summary>
 	[FixedAddressValueType]
@@ -498,12 +498,12 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// Calls re and then always returns 1; InitializeRendererState and InitAnimationObject pass
+	/// Calls StartNativeRenderer and then always returns 1; InitializeRendererState and InitAnimationObject pass
 	/// this call along.
 	/// </summary>
 	internal static int StartRenderer()
 	{
-		Module1.re();
+		Module1.StartNativeRenderer();
 		return 1;
 	}
 
@@ -513,7 +513,7 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static uint RenderThreadProc(void* lpData)
 	{
-		Module1.rm((AnimationRendererGT*)lpData);
+		Module1.RunRenderLoop((AnimationRendererGT*)lpData);
 		return 0U;
 	}
 
@@ -541,14 +541,14 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// Does nothing if key or value is null. Otherwise it always passes the pair to sb first, then
-	/// handles the ticker-only keys Speed, Direction and Type. Any other key reaches sb only.
+	/// Does nothing if key or value is null. Otherwise it always passes the pair to ApplyTextProperty first, then
+	/// handles the ticker-only keys Speed, Direction and Type. Any other key reaches ApplyTextProperty only.
 	/// </summary>
 	internal unsafe static void ApplyTickerProperty(AnimationRendererGT* e, GraphicsEngine.TickerObject @object, string key, string value)
 	{
 		if (key != null && value != null)
 		{
-			Module1.sb(e, @object, key, value);
+			Module1.ApplyTextProperty(e, @object, key, value);
 			// CompareTo does a culture-sensitive comparison, so these key matches follow the
 			// current culture's ordering rules and are not plain ordinal matches.
 			if (key.CompareTo("Speed") == 0)
@@ -735,7 +735,7 @@ internal partial class Module1
 	/// Sets *_Mid2 to _First2 so that no bytes are reported as written. It returns 0 when the first
 	/// 16 bits of the state are 0 or 1, and 2 for any larger value.
 	/// </summary>
-	internal unsafe static int ComputeCodecvtState(std.bi* e, _Mbstatet* _State, sbyte* _First2, sbyte* __unnamed002, sbyte** _Mid2)
+	internal unsafe static int ComputeCodecvtState(std.bi* e, _Mbstatet* _State, sbyte* _First2, sbyte* _Last2, sbyte** _Mid2)
 	{
 		*_Mid2 = _First2;
 		if (*(ushort*)_State <= 1)
@@ -1574,7 +1574,7 @@ internal partial class Module1
 	/// Returns memory for _Count two-byte chars. A count above 2^63-1 would overflow when doubled,
 	/// so the byte size is set to ulong.MaxValue to make the allocator fail instead of returning a
 	/// block that is too small. Requests under 4096 bytes come from AllocateHeap, a count of 0
-	/// gives null, and larger requests go to ys. For example, 100 chars is 200 bytes and comes from
+	/// gives null, and larger requests go to AllocateLargeBlock. For example, 100 chars is 200 bytes and comes from
 	/// AllocateHeap.
 	/// </summary>
 	internal unsafe static char* AllocCharBuffer(std.cw* e, ulong _Count)
@@ -1597,13 +1597,13 @@ internal partial class Module1
 			}
 			return (char*)value;
 		}
-		return (char*)Module1.ys(num);
+		return (char*)Module1.AllocateLargeBlock(num);
 	}
 
 	/// <summary>
 	/// Same scheme for 24-byte elements. The limit 768614336404564650 is ulong.MaxValue / 24, the
 	/// largest count whose byte size still fits. For example, 170 elements is 4080 bytes and comes
-	/// from AllocateHeap, while 171 elements is 4104 bytes and goes to ys.
+	/// from AllocateHeap, while 171 elements is 4104 bytes and goes to AllocateLargeBlock.
 	/// </summary>
 	internal unsafe static std.cp* AllocNodeBuffer(std.cx* e, ulong _Count)
 	{
@@ -1625,7 +1625,7 @@ internal partial class Module1
 			}
 			return (std.cp*)value;
 		}
-		return (std.cp*)Module1.ys(num);
+		return (std.cp*)Module1.AllocateLargeBlock(num);
 	}
 
 	internal unsafe static std.cs* AllocSlotBuffer(std.cy* e, ulong _Count)
@@ -1648,7 +1648,7 @@ internal partial class Module1
 			}
 			return (std.cs*)value;
 		}
-		return (std.cs*)Module1.ys(num);
+		return (std.cs*)Module1.AllocateLargeBlock(num);
 	}
 
 	[SecuritySafeCritical]
@@ -2468,15 +2468,15 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool ShouldRunExitCleanup()
 	{
-		// Cleanup runs in one of two cases: the first flag is set and ph is clear, or the second
-		// flag is set, pn is clear and native startup is still in its default state.
-		return (agb() && !ph) || (agc() && !pn && __scrt_current_native_startup_state == default(__scrt_native_startup_state));
+		// Cleanup runs in one of two cases: the first flag is set and defaultDomainInitialized is clear, or the second
+		// flag is set, nativeInitialized is clear and native startup is still in its default state.
+		return (IsDefaultDomain() && !defaultDomainInitialized) || (HasNativeRuntime() && !nativeInitialized && __scrt_current_native_startup_state == default(__scrt_native_startup_state));
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool IsExitPending()
 	{
-		return pf;
+		return exitPending;
 	}
 
 	internal static void ResetUnloadCounter()
@@ -2518,7 +2518,7 @@ internal partial class Module1
 	internal unsafe static void FailDefaultAppDomainInit(CrtImplementationDetails.LanguageSupport* e)
 	{
 		Module1.SetString((StringHandle*)e, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
-		agf();
+		InitializeDefaultDomain();
 	}
 
 	[DebuggerStepThrough]
@@ -2539,23 +2539,23 @@ internal partial class Module1
 	internal unsafe static int RunExitCallbacks(void* cookie)
 	{
 		// Runs the exit callbacks before the flags are cleared. Native C runtime teardown through
-		// _cexit happens only when pk shows that this module started it, and the startup state is
+		// _cexit happens only when startedNativeRuntime shows that this module started it, and the startup state is
 		// then reset so that a later start begins again from the default.
 		_exit_callback();
-		ph = false;
-		if (pk)
+		defaultDomainInitialized = false;
+		if (startedNativeRuntime)
 		{
 			_cexit();
 			__scrt_current_native_startup_state = default(__scrt_native_startup_state);
-			pk = false;
+			startedNativeRuntime = false;
 		}
-		pn = false;
+		nativeInitialized = false;
 		return 0;
 	}
 
 	/// <summary>
 	/// Runs only if unloadCounter is non-zero and this is the first call since appExitGuard was
-	/// last reset. The counter pi tracks how many times initialisation has been registered, and agw
+	/// last reset. The counter startupCount tracks how many times initialisation has been registered, and ExitLastDomain
 	/// runs only when the decrement brings it to 0.
 	/// </summary>
 	[PrePrepareMethod]
@@ -2565,11 +2565,11 @@ internal partial class Module1
 	{
 		if (unloadCounter != 0 && Interlocked.Exchange(ref appExitGuard, 1) == 0)
 		{
-			bool lastDomain = Interlocked.Decrement(ref pi) == 0;
+			bool lastDomain = Interlocked.Decrement(ref startupCount) == 0;
 			Module1.RunAppExitCallback();
 			if (lastDomain)
 			{
-				agw();
+				ExitLastDomain();
 			}
 		}
 	}
@@ -2585,11 +2585,11 @@ internal partial class Module1
 	{
 		try
 		{
-			bool lastDomain = Interlocked.Decrement(ref pi) == 0;
+			bool lastDomain = Interlocked.Decrement(ref startupCount) == 0;
 			Module1.RunAppExitCallback();
 			if (lastDomain)
 			{
-				agw();
+				ExitLastDomain();
 			}
 		}
 		catch (Exception ex)
@@ -2612,8 +2612,8 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// The increment of pi is placed in the finally block of a constrained region so that a thread
-	/// abort cannot interrupt it. The registered flag is set together with it, so a failure in agt
+	/// The increment of startupCount is placed in the finally block of a constrained region so that a thread
+	/// abort cannot interrupt it. The registered flag is set together with it, so a failure in RunStartup
 	/// undoes the increment only when the increment really happened. The error text is stored first
 	/// so that any failure carries the load-failure message.
 	/// </summary>
@@ -2633,10 +2633,10 @@ internal partial class Module1
 			}
 			finally
 			{
-				Interlocked.Increment(ref pi);
+				Interlocked.Increment(ref startupCount);
 				registered = true;
 			}
-			agt(e);
+			RunStartup(e);
 		}
 		catch (Exception ex)
 		{
@@ -2666,7 +2666,7 @@ internal partial class Module1
 	internal unsafe static void SetStoredValue(object value)
 	{
 		valueHandle = null;
-		ahf(value);
+		AllocStoredValue(value);
 	}
 
 	[SecurityCritical]
@@ -2674,13 +2674,13 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool HasStoredValue()
 	{
-		return ahg() != null;
+		return GetStoredObject() != null;
 	}
 
 	/// <summary>
 	/// Creates the stored lock object on the first acquire and resets the depth to 0 at that point.
 	/// Every AcquireLock must be matched by a ReleaseLock, because the object is released through
-	/// ahh only when the depth returns to 0.
+	/// FreeStoredValue only when the depth returns to 0.
 	/// </summary>
 	[SecurityCritical]
 	[DebuggerStepThrough]
@@ -2701,7 +2701,7 @@ internal partial class Module1
 		lockDepth--;
 		if (lockDepth == 0)
 		{
-			ahh();
+			FreeStoredValue();
 		}
 	}
 
@@ -2709,14 +2709,14 @@ internal partial class Module1
 	[SecurityCritical]
 	internal static void EnterStoredLock()
 	{
-		Monitor.Enter(ahg());
+		Monitor.Enter(GetStoredObject());
 	}
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
 	internal static void ExitStoredLock()
 	{
-		Monitor.Exit(ahg());
+		Monitor.Exit(GetStoredObject());
 	}
 
 	/// <summary>
@@ -2780,9 +2780,9 @@ internal partial class Module1
 		if (Module1.EnsureStoredValue())
 		{
 			IntPtr list = Marshal.AllocHGlobal(256);
-			pz = (delegate*<void>*)EncodePointer(list.ToPointer());
-			qd = pz;
-			qa = 32UL;
+			__onexitbegin_m = (delegate*<void>*)EncodePointer(list.ToPointer());
+			__onexitend_m = __onexitbegin_m;
+			__exit_list_size = 32UL;
 			result = 1;
 		}
 		return result;

@@ -144,9 +144,9 @@ namespace Program.Tests.GraphicsEngine
         public void StoredLockObjectIsMadeOnceAndReleasedAtDepthZero()
         {
             Module1.AcquireLock();
-            object stored = Module1.ahg();
+            object stored = Module1.GetStoredObject();
             Assert.True(Module1.EnsureStoredValue());
-            Assert.Same(stored, Module1.ahg());
+            Assert.Same(stored, Module1.GetStoredObject());
             Assert.True(Module1.TryEnterStoredLock());
             Assert.True(Module1.TryExitStoredLock());
 
@@ -177,14 +177,14 @@ namespace Program.Tests.GraphicsEngine
             CrtImplementationDetails.LanguageSupport support;
             Module1.GetLanguageSupport(&support);
             Module1.InitializeLanguageSupport(&support);
-            Assert.Equal(1, Module1.pi);
+            Assert.Equal(1, Module1.startupCount);
             Assert.Equal("The C++ module failed to load during registration for the unload events.\n", Module1.GetString((StringHandle*)&support));
 
             Module1.OnProcessExit(null, EventArgs.Empty);
             Module1.OnProcessExit(null, EventArgs.Empty);
-            Assert.Equal(0, Module1.pi);
+            Assert.Equal(0, Module1.startupCount);
             Assert.True(Module1.IsExitPending());
-            Assert.False(Module1.ph);
+            Assert.False(Module1.defaultDomainInitialized);
             Module1.FreeLanguageSupport(&support);
         }
     }
