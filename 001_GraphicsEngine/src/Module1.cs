@@ -525,12 +525,11 @@ internal partial class Module1
 	{
 		props.Add("Text", textObject.Text);
 		props.Add("FontFamily", textObject.FontFamily.ToString());
-		props.Add("FontStyle", ((GraphicsEngine.GraphicsFontStyle)textObject.FontStyle).ToString());
+		props.Add("FontStyle", textObject.FontStyle.ToString());
 		// The weight is written as its integer value rather than a name, so readers have to parse
 		// it as a number.
-		props.Add("FontWeight", string.Format("{0}", (int)textObject.FontWeight));
-		float fontSize = textObject.FontSize;
-		props.Add("FontSize", fontSize.ToString());
+		props.Add("FontWeight", string.Format("{0}", textObject.FontWeight));
+		props.Add("FontSize", textObject.FontSize.ToString());
 		// Packs the fill into one 32-bit ARGB integer, alpha in the top byte and blue in the
 		// bottom byte. Each channel is scaled from 0..1 to 0..255 and the fraction is dropped. For
 		// example A=1, R=1, G=0.5, B=0 gives bytes FF FF 7F 00, which is 0xFFFF7F00. Because the
@@ -580,7 +579,7 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void ReadTickerProperties(AnimationRendererGT* e, GraphicsEngine.TickerObject tickObject, Dictionary<string, string> props)
 	{
-		props.Add("Speed", string.Format("{0}", Conversions.ToSingle(tickObject.Speed)));
+		props.Add("Speed", string.Format("{0}", tickObject.Speed));
 		props.Add("Direction", string.Format("{0}", Conversions.ToInteger(tickObject.Direction)));
 		props.Add("Type", string.Format("{0}", Conversions.ToInteger(tickObject.Type)));
 	}

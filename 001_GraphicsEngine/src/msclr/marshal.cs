@@ -77,7 +77,7 @@ namespace msclr.interop
 
         private unsafe void FreeBuffer()
             {
-            Module1.Free((void*)_ptr);
+            Module1.Free(_ptr);
             }
 
         [HandleProcessCorruptedStateExceptions]
@@ -86,7 +86,7 @@ namespace msclr.interop
             // Both branches free the same _ptr through Module1.Free, and _ptr is not reset
             // afterwards.
             if (disposing)
-                Module1.Free((void*)_ptr);
+                Module1.Free(_ptr);
             else
                 FreeBuffer();
             }
