@@ -1547,7 +1547,7 @@ internal partial class Module1
 	internal unsafe static ulong GetMaxSizeBc(std.bc* e)
 	{
 		// The largest element count reported as allocatable is long.MaxValue.
-		return 9223372036854775807UL;
+		return long.MaxValue;
 	}
 
 	[SpecialName]
@@ -1579,7 +1579,7 @@ internal partial class Module1
 	internal unsafe static char* AllocCharBuffer(std.cw* e, ulong _Count)
 	{
 		ulong num = _Count * 2UL;
-		if (9223372036854775807UL < _Count)
+		if (long.MaxValue < _Count)
 		{
 			num = ulong.MaxValue;
 		}
