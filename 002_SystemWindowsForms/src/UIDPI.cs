@@ -56,7 +56,7 @@ namespace System.Windows.Forms
         {
             // checked throws OverflowException rather than wrapping on huge inputs; 100 at scale
             // 1.5 gives 150.
-            return checked((int)Math.Round((double)((float)width * m_DPI.Width)));
+            return checked((int)Math.Round(width * m_DPI.Width));
         }
 
         /// <summary>
@@ -66,7 +66,7 @@ namespace System.Windows.Forms
         /// <returns></returns>
         public static int ScaleHeight(int height)
         {
-            return checked((int)Math.Round((double)((float)height * m_DPI.Height)));
+            return checked((int)Math.Round(height * m_DPI.Height));
         }
         /// <summary>
         /// 根据DPI进行字体大小调整
@@ -76,7 +76,7 @@ namespace System.Windows.Forms
         public static float ScaleFontSize(float f)
         {
             // Rounds to a whole size: 9 at 1.25 gives 11.25, returned as 11.
-            return (float)Math.Round((double)(f * m_DPI.Height));
+            return (float)Math.Round(f * m_DPI.Height);
         }
     }
 }

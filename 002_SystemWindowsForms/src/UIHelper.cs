@@ -86,9 +86,9 @@ namespace System.Windows.Forms
         {
             // Factors above 1 brighten and below 1 darken; results are capped at 255 only, and
             // alpha is dropped, so the result is always opaque.
-            int red = checked((int)Math.Round((double)((float)c.R * brightness)));
-            int green = checked((int)Math.Round((double)((float)c.G * brightness)));
-            int blue = checked((int)Math.Round((double)((float)c.B * brightness)));
+            int red = checked((int)Math.Round(c.R * brightness));
+            int green = checked((int)Math.Round(c.G * brightness));
+            int blue = checked((int)Math.Round(c.B * brightness));
             if (red > 255)
             {
                 red = 255;
