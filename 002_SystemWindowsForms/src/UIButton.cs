@@ -397,18 +397,18 @@ namespace System.Windows.Forms
             }
             if (popupStore.ContainsKey(ctrl))
             {
-                FocusPopup val = popupStore[ctrl];
+                FocusPopup existing = popupStore[ctrl];
                 // Binding the same content again does nothing, which avoids disposing and
                 // rebuilding the popup.
-                if (content == val.Content)
+                if (content == existing.Content)
                 {
                     return;
                 }
                 popupStore[ctrl]?.Dispose();
                 popupStore.Remove(ctrl);
             }
-            FocusPopup value = new FocusPopup(ctrl, content);
-            popupStore.Add(ctrl, value);
+            FocusPopup popup = new FocusPopup(ctrl, content);
+            popupStore.Add(ctrl, popup);
             ctrl.Disposed -= Ctrl_Disposed;
             ctrl.Disposed += Ctrl_Disposed;
         }
@@ -437,13 +437,13 @@ namespace System.Windows.Forms
                 // Assumes an existing entry was made by the string overload, whose panel has the
                 // label as its first child; content bound through the Control overload may not
                 // follow this layout, and content with no child is replaced by a new text tip.
-                FocusPopup val = popupStore[ctrl];
-                if (val.Content.Controls.Count > 0)
+                FocusPopup existing = popupStore[ctrl];
+                if (existing.Content.Controls.Count > 0)
                 {
-                    val.Content.Controls[0].Text = text;
+                    existing.Content.Controls[0].Text = text;
                     return;
                 }
-                val.Dispose();
+                existing.Dispose();
                 popupStore.Remove(ctrl);
             }
             Label label = new Label();
@@ -453,19 +453,19 @@ namespace System.Windows.Forms
             label.BorderStyle = BorderStyle.None;
             label.BackColor = Drawing.SystemColors.Control;
             label.TextChanged += Lbl_TextChanged;
-            UIBorderPanel uIBorderPanel = new UIBorderPanel();
-            uIBorderPanel.Controls.Add(label);
+            UIBorderPanel panel = new UIBorderPanel();
+            panel.Controls.Add(label);
             var size = UIHelper.MeasureString(text, ctrl.Font);
             // Span pads both sides; for text measured at 50x15 the panel is 54x19.
             int h = (int)(size.Height + Span * 2);
             // The height is kept in Tag, and Lbl_TextChanged updates it the same way when the text
             // changes.
-            uIBorderPanel.Tag = h;
-            uIBorderPanel.Size = new Drawing.Size((int)(size.Width + Span * 2), h);
-            label.Location = new Drawing.Point((uIBorderPanel.Width - label.Width) / 2, (uIBorderPanel.Height - label.Height) / 2);
-            FocusPopup value = new FocusPopup(ctrl, uIBorderPanel);
-            label.Tag = value;
-            popupStore.Add(ctrl, value);
+            panel.Tag = h;
+            panel.Size = new Drawing.Size((int)(size.Width + Span * 2), h);
+            label.Location = new Drawing.Point((panel.Width - label.Width) / 2, (panel.Height - label.Height) / 2);
+            FocusPopup popup = new FocusPopup(ctrl, panel);
+            label.Tag = popup;
+            popupStore.Add(ctrl, popup);
             ctrl.Disposed -= Ctrl_Disposed;
             ctrl.Disposed += Ctrl_Disposed;
         }
@@ -478,7 +478,7 @@ namespace System.Windows.Forms
             {
                 return;
             }
-            if (!(label.Tag is FocusPopup tag))
+            if (!(label.Tag is FocusPopup popup))
             {
                 return;
             }
@@ -492,7 +492,7 @@ namespace System.Windows.Forms
             // label.Parent is the UIBorderPanel, so the new height is stored where SetTip stored
             // it.
             ctrl.Tag = h;
-            tag.Size = new Drawing.Size((int)(size.Width + Span * 2), h);
+            popup.Size = new Drawing.Size((int)(size.Width + Span * 2), h);
             ctrl.Refresh();
         }
     }

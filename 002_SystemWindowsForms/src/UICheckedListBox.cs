@@ -96,10 +96,10 @@ namespace System.Windows.Forms
                 // highlight.
                 foreach (var obj in Items)
                 {
-                    var e2 = obj as UICheckedListBoxItem;
-                    if (e2 != null)
+                    var other = obj as UICheckedListBoxItem;
+                    if (other != null)
                     {
-                        e2.selected = item == e2;
+                        other.selected = item == other;
                     }
                 }
                 this.SelectedItem = item;

@@ -261,37 +261,37 @@ namespace System.Windows.Forms
                 inputString = (keyNumb - 48).ToString();
             else
                 return;
-            int relValue;
+            int typed;
 
             // The new digit is appended to the earlier ones. With hours selected, typing 1 then 2
             // gives 12; typing a further 5 gives 125, which is out of range, so the buffer is
             // cleared and the next digit starts over.
-            if (!int.TryParse(tmpTimeText + inputString, out relValue))
+            if (!int.TryParse(tmpTimeText + inputString, out typed))
                 return;
 
             if (unit == TimeUint.Hour)
             {
-                if (relValue >= 0 && relValue <= 23)
+                if (typed >= 0 && typed <= 23)
                 {
-                    tmpTimeText = relValue.ToString();
-                    var rel = Value;
+                    tmpTimeText = typed.ToString();
+                    var current = Value;
                     // Only hours are replaced; minutes and seconds are kept from the current
                     // Value.
-                    TimeSpan newTs = new TimeSpan(int.Parse(tmpTimeText), rel.Minutes, rel.Seconds);
-                    if (rel != newTs)
+                    TimeSpan newTs = new TimeSpan(int.Parse(tmpTimeText), current.Minutes, current.Seconds);
+                    if (current != newTs)
                         UpdateValue(newTs);
                     return;
                 }
             }
             else if (unit == TimeUint.Minute || unit == TimeUint.Second)
             {
-                if (relValue >= 0 && relValue <= 59)
+                if (typed >= 0 && typed <= 59)
                 {
                     bool isMinute = unit == TimeUint.Minute;
-                    tmpTimeText = relValue.ToString();
-                    var rel = Value;
-                    TimeSpan newTs = new TimeSpan(rel.Hours, isMinute ? int.Parse(tmpTimeText) : rel.Minutes, isMinute ? rel.Seconds : int.Parse(tmpTimeText));
-                    if (rel != newTs)
+                    tmpTimeText = typed.ToString();
+                    var current = Value;
+                    TimeSpan newTs = new TimeSpan(current.Hours, isMinute ? int.Parse(tmpTimeText) : current.Minutes, isMinute ? current.Seconds : int.Parse(tmpTimeText));
+                    if (current != newTs)
                         UpdateValue(newTs);
                     return;
                 }
@@ -400,10 +400,10 @@ namespace System.Windows.Forms
         {
             if (selectedTimeUint == TimeUint.None)
                 return;
-            var dT = text.Split(':');
+            var fields = text.Split(':');
             int[] widths = new int[3];
             for (int i = 0; i < 3; i++)
-                widths[i] = (int)Math.Round(g.MeasureString(dT[i], Font).Width);
+                widths[i] = (int)Math.Round(g.MeasureString(fields[i], Font).Width);
             var color = this.SelectedTSBackColor;
             Rectangle rectH = rect;
             Rectangle rectM = rect;

@@ -16,7 +16,7 @@ namespace System.Windows.Forms
         /// <summary>
         /// Cached images belong to this queue and are disposed by Clear.
         /// </summary>
-        private ConcurrentDictionary<IUIVirutalListViewItem, Image> ress;
+        private ConcurrentDictionary<IUIVirutalListViewItem, Image> covers;
         private ConcurrentQueue<DownloadCoverEntity> downlaods;
 
         private bool running = false;
@@ -28,7 +28,7 @@ namespace System.Windows.Forms
         public UIVirtualCoverDownloadQueue(ListView listView)
         {
             this.ListView = listView;
-            this.ress = new ConcurrentDictionary<IUIVirutalListViewItem, Image>();
+            this.covers = new ConcurrentDictionary<IUIVirutalListViewItem, Image>();
             downlaods = new ConcurrentQueue<DownloadCoverEntity>();
             this.Run();
         }
@@ -85,17 +85,17 @@ namespace System.Windows.Forms
                       {
                           // All queued requests are handled each pass, then the loop sleeps, so a
                           // redraw can lag by about a second.
-                          while (!token.IsCancellationRequested && downlaods.TryDequeue(out DownloadCoverEntity en))
+                          while (!token.IsCancellationRequested && downlaods.TryDequeue(out DownloadCoverEntity request))
                           {
                               // Every cache miss queues a request, so repeats are skipped once the
                               // wrapper is cached. A request with a null Cover is dropped and must
                               // be asked for again.
-                              if (!ress.ContainsKey(en.Wrapper))
+                              if (!covers.ContainsKey(request.Wrapper))
                               {
-                                  if (en.Wrapper.Cover != null)
+                                  if (request.Wrapper.Cover != null)
                                   {
-                                      ress.TryAdd(en.Wrapper, en.Wrapper.Cover);
-                                      RefreshItem(en.Index);
+                                      covers.TryAdd(request.Wrapper, request.Wrapper.Cover);
+                                      RefreshItem(request.Index);
                                   }
                               }
                           }
@@ -134,9 +134,9 @@ namespace System.Windows.Forms
         {
             while (downlaods.Count > 0)
             {
-                downlaods.TryDequeue(out DownloadCoverEntity name);
+                downlaods.TryDequeue(out DownloadCoverEntity request);
             }
-            foreach (var kv in ress)
+            foreach (var kv in covers)
             {
                 try
                 {
@@ -144,7 +144,7 @@ namespace System.Windows.Forms
                 }
                 catch { }
             }
-            ress.Clear();
+            covers.Clear();
         }
 
         /// <summary>
@@ -153,14 +153,14 @@ namespace System.Windows.Forms
         /// </summary>
         public Image GetImageBy(int index, IUIVirutalListViewItem wrapper)
         {
-            if (ress.ContainsKey(wrapper))
+            if (covers.ContainsKey(wrapper))
             {
-                return ress[wrapper];
+                return covers[wrapper];
             }
-            var dd = new DownloadCoverEntity();
-            dd.Index = index;
-            dd.Wrapper = wrapper;
-            downlaods.Enqueue(dd);
+            var request = new DownloadCoverEntity();
+            request.Index = index;
+            request.Wrapper = wrapper;
+            downlaods.Enqueue(request);
             return null;
         }
     }
