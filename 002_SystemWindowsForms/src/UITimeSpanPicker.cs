@@ -255,10 +255,10 @@ namespace System.Windows.Forms
             string inputString = "";
             // 96-105 are the numeric keypad digits and 48-57 the top row digits; any other key
             // ends handling here.
-            if (keyNumb >= 96 && keyNumb <= 105)
-                inputString = (keyNumb - 96).ToString();
-            else if (keyNumb >= 48 && keyNumb <= 57)
-                inputString = (keyNumb - 48).ToString();
+            if (keyNumb >= (int)Keys.NumPad0 && keyNumb <= (int)Keys.NumPad9)
+                inputString = (keyNumb - (int)Keys.NumPad0).ToString();
+            else if (keyNumb >= (int)Keys.D0 && keyNumb <= (int)Keys.D9)
+                inputString = (keyNumb - (int)Keys.D0).ToString();
             else
                 return;
             int typed;
