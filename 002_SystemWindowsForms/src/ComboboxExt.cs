@@ -76,10 +76,9 @@ namespace System.Windows.Forms
 				cbx.Items.Add(data);
 				if (data != null)
 				{
-					T tvalue = data;
 					if (whereFunc != null)
 					{
-						if (whereFunc(tvalue) == true)
+						if (whereFunc(data) == true)
 						{
 							findindex = index;
 						}

@@ -128,26 +128,17 @@ namespace System.Windows.Forms
             if (!command2.Visible && !checkbox.Visible)
             {
                 //command 
-                var location = command.Location;
-                int left = Width / 2 - command.Width / 2;
-                location.X = left;
-                command.Left = location.X;
+                command.Left = Width / 2 - command.Width / 2;
                 command.Focus();
                 OnDialogCommandLocation?.Invoke(this, command, pBottom);
             }
             else if (command2.Visible && command.Visible && !checkbox.Visible)
             {
                 //command command2
-                var location1 = command.Location;
-                var location2 = command2.Location;
                 // With two buttons, their centres sit at one quarter and three quarters of the
                 // width; command2 (Cancel) gets focus.
-                int left1 = Width / 4 - command.Width / 2;
-                double left2 = Width * 0.75 - command2.Width / 2;
-                location1.X = left1;
-                location2.X = (int)left2;
-                command.Left = location1.X;
-                command2.Left = location2.X;
+                command.Left = Width / 4 - command.Width / 2;
+                command2.Left = (int)(Width * 0.75 - command2.Width / 2);
                 command2.Focus();
                 OnDialogCommandLocation?.Invoke(this, command, pBottom);
                 OnDialogCommand2Location?.Invoke(this, command2, pBottom);
@@ -156,37 +147,22 @@ namespace System.Windows.Forms
             {
                 //checkbox  command
 
-                var locationC = checkbox.Location;
-                var locationC1 = command.Location;
                 // With a checkbox and one button, the checkbox is aligned to the message's left
                 // edge and the button right-aligned with the same margin.
-                int leftC = lblMsg.Left;
-                int leftC1 = Width - command.Width - lblMsg.Left;
-                locationC.X = leftC;
-                locationC1.X = leftC1;
-                checkbox.Left = locationC.X;
-                command.Left = locationC1.X;
+                checkbox.Left = lblMsg.Left;
+                command.Left = Width - command.Width - lblMsg.Left;
                 OnDialogCommandLocation?.Invoke(this, command, pBottom);
             }
             else
             {
                 //command command2 checkbox
-                var locationC1 = command.Location;
-                var locationC2 = command2.Location;
-                var locationC3 = checkbox.Location;
                 // Fallback layout: the width is split into thirds holding the checkbox, command
                 // and command2 in order. With width 406, third=135, so command goes to
                 // 135+(135-86)/2=159.
                 int third = Width / 3;
-                int leftCm1 = third + (third - command.Width) / 2;
-                int leftCm2 = 2 * third + (third - command2.Width) / 2;
-                int leftCx1 = (third - checkbox.Width) / 2;
-                locationC1.X = leftCm1;
-                locationC2.X = leftCm2;
-                locationC3.X = leftCx1;
-                command.Left = locationC1.X;
-                command2.Left = locationC2.X;
-                checkbox.Left = locationC3.X;
+                command.Left = third + (third - command.Width) / 2;
+                command2.Left = 2 * third + (third - command2.Width) / 2;
+                checkbox.Left = (third - checkbox.Width) / 2;
                 command2.Focus();
                 OnDialogCommandLocation?.Invoke(this, command, pBottom);
                 OnDialogCommand2Location?.Invoke(this, command2, pBottom);

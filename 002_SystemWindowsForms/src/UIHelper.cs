@@ -210,7 +210,6 @@ namespace System.Windows.Forms
         public static Cursor Converter2Cursor(Drawing.Image cursor, Drawing.Point hotPoint)
         {
             Cursor cor = null;
-            var hotX = hotPoint.X; var hotY = hotPoint.Y;
             // The bitmap is sized so the image's hotPoint lands at the bitmap centre, the default
             // hotspot of a cursor made from an icon; a 32x32 image with hot (0,0) gives 64x64 with
             // the image at (32,32), and with hot (8,4) the image at (24,28).
@@ -219,7 +218,7 @@ namespace System.Windows.Forms
                 using (Drawing.Graphics graphics = Drawing.Graphics.FromImage(bitmap))
                 {
                     graphics.Clear(Drawing.Color.FromArgb(0, 0, 0, 0));
-                    graphics.DrawImage(cursor, (cursor.Width - hotX), (cursor.Height - hotY), cursor.Width, cursor.Height);
+                    graphics.DrawImage(cursor, (cursor.Width - hotPoint.X), (cursor.Height - hotPoint.Y), cursor.Width, cursor.Height);
                     // The HICON from GetHicon is passed straight to the Cursor, which then depends
                     // on it.
                     cor = new Cursor(bitmap.GetHicon());
