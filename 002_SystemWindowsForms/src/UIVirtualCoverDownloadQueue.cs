@@ -59,13 +59,13 @@ namespace System.Windows.Forms
                             }
                         }
                     }
-                    catch (Exception ex)
+                    catch (Exception)
                     {
 
                     }
                 }));
             }
-            catch (Exception e)
+            catch (Exception)
             {
 
             }
