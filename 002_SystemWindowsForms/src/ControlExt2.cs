@@ -11,9 +11,9 @@ namespace System.Windows.Forms
 		/// resize.
 		/// </summary>
 		public static void SetRaduis(this Control ctrl,
-			int raduis, UICornerRadiusSides slides = UICornerRadiusSides.All)
+			int raduis, UICornerRadiusSides sides = UICornerRadiusSides.All)
 		{
-			using (var path = GDIExt.CreateRoundedRectanglePath(ctrl.ClientRectangle, raduis, slides))
+			using (var path = GDIExt.CreateRoundedRectanglePath(ctrl.ClientRectangle, raduis, sides))
 				ctrl.Region = new Region(path);
 		}
 
