@@ -52,10 +52,10 @@ namespace System.Windows.Forms
             {
                 return true;
             }
-            var val = this.Text;
-            for (int i = 0; i < val.Length; i++)
+            var text = this.Text;
+            for (int i = 0; i < text.Length; i++)
             {
-                char c = val[i];
+                char c = text[i];
                 if (!AllowChars.Contains(c))
                 {
                     return false;
@@ -81,25 +81,25 @@ namespace System.Windows.Forms
                 {
                     // After an insert the caret moves back one and after a removal forward one, to
                     // stay near the edit once the old text is restored.
-                    int ss = this.SelectionStart;
+                    int selectionStart = this.SelectionStart;
                     if (this.oldText.Length < this.Text.Length)
                     {
-                        ss--;
+                        selectionStart--;
                     }
                     else
                     {
-                        ss++;
+                        selectionStart++;
                     }
                     // The handler is detached while restoring so setting Text does not re-enter
                     // this check.
                     this.TextChanged -= UITextBox_TextChanged;
                     this.Text = this.oldText;
                     this.TextChanged += UITextBox_TextChanged;
-                    if (ss < 0)
+                    if (selectionStart < 0)
                     {
-                        ss = 0;
+                        selectionStart = 0;
                     }
-                    this.SelectionStart = ss;
+                    this.SelectionStart = selectionStart;
                 }
                 else
                 {

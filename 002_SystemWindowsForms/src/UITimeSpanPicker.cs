@@ -151,10 +151,10 @@ namespace System.Windows.Forms
         {
             var ts = TimeSpan.Zero;
             var value = Value;
-            var u = this.selectedTimeUint;
-            if (u == TimeUint.None)
-                u = TimeUint.Second;
-            switch (u)
+            var unit = this.selectedTimeUint;
+            if (unit == TimeUint.None)
+                unit = TimeUint.Second;
+            switch (unit)
             {
                 case TimeUint.Hour:
                     if (value.Hours >= 23 & isUp)
