@@ -24,7 +24,6 @@ namespace System.Windows.Forms
 		protected override void OnPaint(PaintEventArgs pevent)
 		{
 			var g = pevent.Graphics;
-			var callRect = this.ClientRectangle;
 			g.Clear(BackColor); //先清除区域背景
 
 			//设置框绘制坐标
